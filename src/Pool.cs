@@ -1,0 +1,42 @@
+/*
+ * Keeps a fixed array of instances of one prefab. GetObject activates and hands out the first
+ * inactive one, and deactivating an object returns it to the pool. CreatePool must run before
+ * GetObject.
+ */
+using UnityEngine;
+
+public class Pool : MonoBehaviour
+{
+
+	private GameObject[] ObjectPool;
+	private GameObject ObjectToPool;
+	
+	public void CreatePool (GameObject ObjectToPool, int numberOfObjects)
+	{
+		ObjectPool = new GameObject[numberOfObjects];
+		this.ObjectToPool = ObjectToPool;
+		
+		for (int i = 0; i < ObjectPool.Length; i++) {
+			ObjectPool [i] = (GameObject)Instantiate (ObjectToPool);
+			ObjectPool [i].SetActive (false);
+		}
+	}
+	
+	public GameObject GetObject ()
+	{
+		for (int i = 0; i < ObjectPool.Length; i++) {
+			if (ObjectPool [i]) {
+				if (!ObjectPool [i].activeSelf) {
+					ObjectPool [i].SetActive (true);
+					return ObjectPool [i];
+				}
+			} else {
+				// A destroyed slot is refilled with an inactive instance but is not returned on
+				// this pass. A null result means every slot is active.
+				ObjectPool [i] = (GameObject)Instantiate (ObjectToPool);
+				ObjectPool [i].SetActive (false);
+			}
+		}
+		return null;
+	}
+}
