@@ -173,6 +173,7 @@ public class AppPurchaseManager : SingletonMonoBehaviour<AppPurchaseManager>, IS
     
     public void restoreItem()
     {
+        m_AppleExtensions.RestoreTransactions(OnTransactionsRestored);
     }
     #endregion
 }

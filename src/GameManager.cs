@@ -76,12 +76,18 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 	public void PauseGame() {
 		this.sequence = SEQUENCE.PAUSE;
 		Rider.Instance.Pause();
+		foreach(Companion companion in FindObjectsOfType<Companion>()) {
+			companion.Pause();
+		}
 		this.uiManager.SetUI();
 	}
 
 	public void ResumeGame() {
 		this.sequence = SEQUENCE.PLAYING;
 		Rider.Instance.Resume();
+		foreach(Companion companion in FindObjectsOfType<Companion>()) {
+			companion.Resume();
+		}
 		this.uiManager.SetUI();
 	}
 

@@ -581,7 +581,7 @@ public class GatyaManager : UIDefaultSceneManager {
         }
 
         //カネガチャボタン：動画課金だったら、クレジット不足時はボタンを非表示
-        if(AppManager.Instance.market == AppManager.MARKET.MOVIE && DataManager.GetCredit() < CREDIT_GATYA_COST)
+        if(AppManager.Instance.market == AppManager.MARKET.OPEN_MARKET && DataManager.GetCredit() < CREDIT_GATYA_COST)
         {
             moneyGatyaBtn.SetActive(false);
         }

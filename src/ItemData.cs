@@ -2,6 +2,22 @@ using UnityEngine;
 
 public struct ItemData
 {
+	//カードの種類（typeの値）
+	public class TYPE
+	{
+		public const int UPGRADE = 0;
+		public const int GAIN_POINT = 1;
+	}
+
+	//ガチャとチュートリアルで使うカード
+	public enum ID
+	{
+		WOLFORDER = 101,
+		POPPY_MASTER = 303,
+		CHARLIE = 305,
+		SHAKRIKI_DAD = 306,
+	}
+
 	public int id;
 	public string name;
 	public string description;

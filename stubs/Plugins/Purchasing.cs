@@ -1,0 +1,332 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing): a local store that knows the configured
+// products but no prices, and answers purchases as unpaid (cancelled) unless
+// UnityPurchasing.Paid is set. Every answer comes on a later frame.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.Purchasing.Extension;
+
+namespace UnityEngine.Purchasing.Extension
+{
+    // A store module handed to ConfigurationBuilder.Instance.
+    public interface IPurchasingModule
+    {
+    }
+
+    // Store-specific settings reached through ConfigurationBuilder.Configure<T>().
+    public interface IStoreConfiguration
+    {
+    }
+
+    // Store-specific features reached through IExtensionProvider.GetExtension<T>().
+    public interface IStoreExtension
+    {
+    }
+}
+
+namespace UnityEngine.Purchasing
+{
+    public enum FakeStoreUIMode
+    {
+        Default,
+        StandardUser,
+        DeveloperUser
+    }
+
+    public enum ProductType
+    {
+        Consumable,
+        NonConsumable,
+        Subscription
+    }
+
+    public enum PurchaseProcessingResult
+    {
+        Complete,
+        Pending
+    }
+
+    public enum PurchaseFailureReason
+    {
+        ProductUnavailable,
+        UserCancelled
+    }
+
+    public enum InitializationFailureReason
+    {
+        PurchasingUnavailable,
+        NoProductsAvailable,
+        AppNotKnown
+    }
+
+    public static class AppleAppStore
+    {
+        public const string Name = "AppleAppStore";
+    }
+
+    public static class GooglePlay
+    {
+        public const string Name = "GooglePlay";
+    }
+
+    public class StandardPurchasingModule : IPurchasingModule
+    {
+        private static StandardPurchasingModule instance;
+
+        public FakeStoreUIMode useFakeStoreUIMode;
+
+        public static StandardPurchasingModule Instance()
+        {
+            if (instance == null)
+            {
+                instance = new StandardPurchasingModule();
+            }
+            return instance;
+        }
+    }
+
+    public interface IGooglePlayConfiguration : IStoreConfiguration
+    {
+        void SetPublicKey(string key);
+    }
+
+    // Store-specific product IDs: { id, storeName, storeName... }.
+    public class IDs : IEnumerable<KeyValuePair<string, string>>
+    {
+        // Store name -> product ID in that store.
+        private readonly Dictionary<string, string> ids = new Dictionary<string, string>();
+
+        public void Add(string id, params string[] stores)
+        {
+            foreach (string store in stores)
+            {
+                ids[store] = id;
+            }
+        }
+
+        public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
+        {
+            return ids.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    public class ProductDefinition
+    {
+        public readonly string id;
+        public readonly ProductType type;
+
+        public ProductDefinition(string id, ProductType type)
+        {
+            this.id = id;
+            this.type = type;
+        }
+    }
+
+    public class ProductMetadata
+    {
+        public decimal localizedPrice;
+        public string localizedPriceString;
+        public string localizedTitle;
+        public string localizedDescription;
+        public string isoCurrencyCode;
+    }
+
+    public class Product
+    {
+        public readonly ProductDefinition definition;
+        public readonly ProductMetadata metadata;
+        public bool availableToPurchase;
+
+        // The store's receipt of the last purchase (null before any).
+        public string receipt { get; internal set; }
+
+        public Product(ProductDefinition definition, ProductMetadata metadata)
+        {
+            this.definition = definition;
+            this.metadata = metadata;
+        }
+    }
+
+    public class ProductCollection
+    {
+        public readonly Product[] all;
+
+        public ProductCollection(Product[] all)
+        {
+            this.all = all;
+        }
+    }
+
+    public class PurchaseEventArgs
+    {
+        public readonly Product purchasedProduct;
+
+        public PurchaseEventArgs(Product purchasedProduct)
+        {
+            this.purchasedProduct = purchasedProduct;
+        }
+    }
+
+    // Collects the products (and store settings) before UnityPurchasing.Initialize.
+    public class ConfigurationBuilder
+    {
+        private readonly StoreConfiguration configuration = new StoreConfiguration();
+
+        public readonly List<ProductDefinition> products = new List<ProductDefinition>();
+
+        private ConfigurationBuilder()
+        {
+        }
+
+        public static ConfigurationBuilder Instance(IPurchasingModule module)
+        {
+            return new ConfigurationBuilder();
+        }
+
+        public T Configure<T>() where T : IStoreConfiguration
+        {
+            return (T)(object)configuration;
+        }
+
+        public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
+        {
+            products.Add(new ProductDefinition(id, type));
+            return this;
+        }
+
+        // Settings of every store the stand-in pretends to be.
+        private class StoreConfiguration : IGooglePlayConfiguration
+        {
+            public string publicKey;
+
+            public void SetPublicKey(string key)
+            {
+                publicKey = key;
+            }
+        }
+    }
+
+    public interface IStoreListener
+    {
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+        void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(Product product);
+    }
+
+    public interface IExtensionProvider
+    {
+        T GetExtension<T>() where T : IStoreExtension;
+    }
+
+    public interface IAppleExtensions : IStoreExtension
+    {
+        void RegisterPurchaseDeferredListener(Action<Product> callback);
+        void RestoreTransactions(Action<bool> callback);
+    }
+
+    public static class UnityPurchasing
+    {
+        // When true, purchases are paid (ProcessPurchase) instead of cancelled.
+        // Only test code sets it.
+        public static bool Paid = false;
+
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            var store = new Store(listener, builder.products);
+            Engine.NextFrame(() =>
+            {
+                if (store.products.all.Length == 0)
+                {
+                    listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
+                    return;
+                }
+                listener.OnInitialized(store, store);
+            });
+        }
+
+        // The local store: controller and extension provider at once.
+        private class Store : IStoreController, IExtensionProvider, IAppleExtensions
+        {
+            private readonly IStoreListener listener;
+            private Action<Product> deferredListener;
+            private int transactions;
+
+            public ProductCollection products { get; }
+
+            public Store(IStoreListener listener, List<ProductDefinition> definitions)
+            {
+                this.listener = listener;
+                var all = new Product[definitions.Count];
+                for (int i = 0; i < all.Length; i++)
+                {
+                    // The stand-in knows no prices.
+                    var metadata = new ProductMetadata
+                    {
+                        localizedPrice = 0m,
+                        localizedPriceString = "0",
+                        localizedTitle = definitions[i].id,
+                        localizedDescription = "",
+                        isoCurrencyCode = ""
+                    };
+                    all[i] = new Product(definitions[i], metadata) { availableToPurchase = true };
+                }
+                products = new ProductCollection(all);
+            }
+
+            public void InitiatePurchase(Product product)
+            {
+                bool paid = Paid;
+                Debug.Log("[IAP] purchase " + (product != null ? product.definition.id : "null")
+                    + (paid ? " (paid)" : " (unpaid)"));
+                Engine.NextFrame(() =>
+                {
+                    if (product == null || Array.IndexOf(products.all, product) < 0)
+                    {
+                        listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
+                    }
+                    else if (paid)
+                    {
+                        transactions++;
+                        product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + transactions
+                            + "\",\"ProductID\":\"" + product.definition.id + "\"}";
+                        PurchaseProcessingResult result = listener.ProcessPurchase(new PurchaseEventArgs(product));
+                        Debug.Log("[IAP] " + product.definition.id + ": " + result);
+                    }
+                    else
+                    {
+                        listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
+                    }
+                });
+            }
+
+            public T GetExtension<T>() where T : IStoreExtension
+            {
+                return (T)(object)this;
+            }
+
+            public void RegisterPurchaseDeferredListener(Action<Product> callback)
+            {
+                // Kept only; the stand-in never defers a purchase.
+                deferredListener = callback;
+            }
+
+            public void RestoreTransactions(Action<bool> callback)
+            {
+                // Nothing to restore.
+                Engine.NextFrame(() => callback(true));
+            }
+        }
+    }
+}
