@@ -51,7 +51,7 @@ namespace UnityEngine
             foreach (Object a in assets.Values) Kill(a);
             assets.Clear(); toDestroy.Clear(); nextFrame.Clear(); routines.Clear(); seen.Clear(); Exceptions.Clear();
             pendingScene = null; SceneName = null; fixedTime = 0; tapped = false; clockOffset = TimeSpan.Zero;
-            Time.time = 0; Time.frameCount = 0; Input.anyKeyDown = false;
+            Time.time = 0; Time.frameCount = 0; Input.anyKeyDown = false; Physics2D.Reset();
             Application.persistentDataPath = dataPath;
             Directory.CreateDirectory(dataPath);
             PlayerPrefs.Load();

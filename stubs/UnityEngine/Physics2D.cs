@@ -80,6 +80,8 @@ namespace UnityEngine
         public static Vector2 gravity = new Vector2(0, -9.81f);
         private static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
+        internal static void Reset() { touching.Clear(); }
+
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
         {
             foreach (Collider2D c in Colliders())

@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts the game from AppManager on an empty data folder and a fresh
+/// engine, through host/'s scenes, and fails when a script throws.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly StringWriter Log = new StringWriter();
+    protected readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected void Start(AppManager.MARKET market = AppManager.MARKET.OPEN_MARKET)
+    {
+        Engine.Out = Log;
+        RiderComboManager.Init();
+        RiderComboManager.ClearHitCombo();
+        Host.Start(market, Data);
+    }
+
+    /// <summary>From the start through the splash and the title into the game.</summary>
+    protected void ToGame(AppManager.MARKET market = AppManager.MARKET.OPEN_MARKET)
+    {
+        Start(market);
+        Host.Wait(7);
+        Host.Click("TitleManager.ClickStartBtn");
+        Host.Wait(0.2);
+    }
+
+    protected void CloseTutorials()
+    {
+        while (Host.Click("TutorialPopUp.ClickClose")) { }
+    }
+
+    protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+    public void Dispose()
+    {
+        Engine.Out = Console.Out;
+        Exception[] thrown = Engine.Exceptions.ToArray();
+        if (Directory.Exists(Data)) Directory.Delete(Data, true);
+        Assert.Empty(thrown);
+    }
+}
