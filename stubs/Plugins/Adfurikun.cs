@@ -36,15 +36,10 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
         return prepared;
     }
 
-    // START now, FINISH on the next frame, CLOSE on the frame after; MISS now if not prepared.
+    // START now, FINISH on the next frame, CLOSE on the frame after.
     public void playMovieReward()
     {
         Debug.Log("[Adfurikun] play movie");
-        if (!prepared)
-        {
-            Send(ADF_MovieStatus.ADF_MOVIE_MISS);
-            return;
-        }
         Send(ADF_MovieStatus.ADF_MOVIE_START);
         Engine.NextFrame(() =>
         {

@@ -57,10 +57,8 @@ namespace Area730.Notifications
         // The notifications now scheduled, in scheduling order.
         public static List<Notification> Scheduled = new List<Notification>();
 
-        // Schedules a notification; one with the same id replaces the earlier one.
         public static void scheduleNotification(Notification notification)
         {
-            Scheduled.RemoveAll(n => n.id == notification.id);
             Scheduled.Add(notification);
             UnityEngine.Debug.Log("[Notifications] scheduled " + notification);
         }

@@ -48,7 +48,6 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        ProductUnavailable,
         UserCancelled
     }
 
@@ -90,28 +89,16 @@ namespace UnityEngine.Purchasing
         void SetPublicKey(string key);
     }
 
-    // Store-specific product IDs: { id, storeName, storeName... }.
-    public class IDs : IEnumerable<KeyValuePair<string, string>>
+    // Store-specific product IDs: { id, storeName, storeName... }; the stand-in needs none.
+    public class IDs : IEnumerable
     {
-        // Store name -> product ID in that store.
-        private readonly Dictionary<string, string> ids = new Dictionary<string, string>();
-
         public void Add(string id, params string[] stores)
         {
-            foreach (string store in stores)
-            {
-                ids[store] = id;
-            }
-        }
-
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
-        {
-            return ids.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return GetEnumerator();
+            return new string[0].GetEnumerator();
         }
     }
 
@@ -142,8 +129,7 @@ namespace UnityEngine.Purchasing
         public readonly ProductMetadata metadata;
         public bool availableToPurchase;
 
-        // The store's receipt of the last purchase (null before any).
-        public string receipt { get; internal set; }
+        public string receipt = string.Empty;
 
         public Product(ProductDefinition definition, ProductMetadata metadata)
         {
@@ -245,15 +231,7 @@ namespace UnityEngine.Purchasing
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var store = new Store(listener, builder.products);
-            Engine.NextFrame(() =>
-            {
-                if (store.products.all.Length == 0)
-                {
-                    listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                    return;
-                }
-                listener.OnInitialized(store, store);
-            });
+            Engine.NextFrame(() => listener.OnInitialized(store, store));
         }
 
         // The local store: controller and extension provider at once.
@@ -261,7 +239,6 @@ namespace UnityEngine.Purchasing
         {
             private readonly IStoreListener listener;
             private Action<Product> deferredListener;
-            private int transactions;
 
             public ProductCollection products { get; }
 
@@ -288,19 +265,11 @@ namespace UnityEngine.Purchasing
             public void InitiatePurchase(Product product)
             {
                 bool paid = Paid;
-                Debug.Log("[IAP] purchase " + (product != null ? product.definition.id : "null")
-                    + (paid ? " (paid)" : " (unpaid)"));
+                Debug.Log("[IAP] purchase " + product.definition.id + (paid ? " (paid)" : " (unpaid)"));
                 Engine.NextFrame(() =>
                 {
-                    if (product == null || Array.IndexOf(products.all, product) < 0)
+                    if (paid)
                     {
-                        listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                    }
-                    else if (paid)
-                    {
-                        transactions++;
-                        product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + transactions
-                            + "\",\"ProductID\":\"" + product.definition.id + "\"}";
                         PurchaseProcessingResult result = listener.ProcessPurchase(new PurchaseEventArgs(product));
                         Debug.Log("[IAP] " + product.definition.id + ": " + result);
                     }

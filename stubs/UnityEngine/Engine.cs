@@ -261,7 +261,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     bool isOwn = own || t.Assembly == typeof(Engine).Assembly;
                     if (!isOwn && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     object v = f.GetValue(from);
