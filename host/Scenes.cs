@@ -88,7 +88,11 @@ public static class Scenes
         GameObject cam = MainCamera();
         cam.AddComponent<RiderFollower>().target = riderObj.transform;
         cam.AddComponent<CourseManager>();
-        Background(false);
+        Background(false).transform.SetParent(cam.transform, false);
+        GameObject cloud = Child(cam, "Cloud", typeof(SpriteRenderer), typeof(CloudManager));
+        cloud.GetComponent<SpriteRenderer>().sprite = new Sprite();
+        cloud.GetComponent<CloudManager>().speed = -0.01f;
+        cloud.transform.localPosition = new Vector3(0, 3);
     }
 
     private static GameObject Weapon(GameObject rider, string name)
@@ -106,11 +110,12 @@ public static class Scenes
         return cam;
     }
 
-    private static void Background(bool isTitleField)
+    private static GameObject Background(bool isTitleField)
     {
         GameObject go = Obj("BackgroundManager", typeof(BackgroundManager));
         go.GetComponent<BackgroundManager>().isTitleField = isTitleField;
         Wire(go);
+        return go;
     }
 
     /// <summary>A placeholder named after the path's last part, carrying the script of that name
