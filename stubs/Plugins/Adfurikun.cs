@@ -36,15 +36,21 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
         return prepared;
     }
 
-    // START now, FINISH on the next frame, CLOSE on the frame after.
+    // START now, FINISH on the next frame, CLOSE on the frame after; the full-screen movie
+    // sends the app to the background until it closes.
     public void playMovieReward()
     {
         Debug.Log("[Adfurikun] play movie");
         Send(ADF_MovieStatus.ADF_MOVIE_START);
+        Engine.ApplicationPause(true);
         Engine.NextFrame(() =>
         {
             Send(ADF_MovieStatus.ADF_MOVIE_FINISH);
-            Engine.NextFrame(() => Send(ADF_MovieStatus.ADF_MOVIE_CLOSE));
+            Engine.NextFrame(() =>
+            {
+                Engine.ApplicationPause(false);
+                Send(ADF_MovieStatus.ADF_MOVIE_CLOSE);
+            });
         });
     }
 
