@@ -130,17 +130,25 @@ public static class Scenes
         if (name == "ItemInfoPopUp" || name == "TempGameStopPopUp" || name == "NetConnectPopUp") script = typeof(DefaultPopUp);
         if (name == "Brave") script = typeof(RiderBrave);
         if (name == "Snipe") script = typeof(RiderSnipe);
+        if (name.StartsWith("GamePopFont")) script = typeof(PopGameFont);
         if (script != null) go.AddComponent(script);
 
         if (name == "BuyItemPopUp")
             go.GetComponent<BuyItemPopUp>().pricesTx = Enumerable.Range(0, 5).Select(i => Child(go, "pricesTx" + i, typeof(Text)).GetComponent<Text>()).ToArray();
         if (path == "Prefab/ItemCard/ItemCard") go.tag = "ItemCard";
-        if (path.StartsWith("Prefab/Title/")) go.AddComponent<Rigidbody2D>().gravityScale = 0;
+        if (path.StartsWith("Prefab/Title/"))
+        {
+            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+            go.AddComponent<TitleWalker>();
+        }
         if (path.StartsWith("Prefab/Game/Course/")) Ground(go);
         if (path.StartsWith("Prefab/Game/Enemy/BugsterV_"))
         {
             go.tag = "Enemy";
             go.AddComponent<BoxCollider2D>();
+            // Inspector values: the runner, the elite and the rocket come at the rider; the rocket flies level.
+            go.GetComponent<EnemyDefault>().speed = name == "BugsterV_Rocket" ? -6 : name == "BugsterV_run" ? -3 : name == "BugsterV_Elite" ? -2 : 0;
+            if (name == "BugsterV_Rocket") go.AddComponent<Rigidbody2D>().gravityScale = 0;
         }
         if (path.StartsWith("Prefab/Game/Coin/"))
         {

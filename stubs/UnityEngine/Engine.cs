@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -342,7 +343,7 @@ namespace UnityEngine
             Guard(() =>
             {
                 try { m.Invoke(c, args); }
-                catch (TargetInvocationException e) { throw e.InnerException; }
+                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             });
         }
 

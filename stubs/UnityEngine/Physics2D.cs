@@ -125,6 +125,7 @@ namespace UnityEngine
                 if (!body.isKinematic) body.velocity = body.velocity + gravity * (body.gravityScale * dt);
                 var own = body.GetComponent<Collider2D>();
                 float before = own != null ? own.bounds.min.y : 0;
+                float beforeMid = own != null ? own.bounds.center.y : 0;
                 body.transform.position = body.transform.position + (Vector3)(body.velocity * dt);
                 if (own == null || body.isKinematic) continue;
                 Bounds now = own.bounds;
@@ -132,7 +133,7 @@ namespace UnityEngine
                 {
                     Bounds g = ground.bounds;
                     if (now.max.x <= g.min.x || now.min.x >= g.max.x) continue;
-                    if (before >= g.max.y - 0.001f && now.min.y < g.max.y)
+                    if ((before >= g.max.y - 0.001f || beforeMid >= g.max.y) && now.min.y < g.max.y)
                     {
                         body.transform.position = body.transform.position + new Vector3(0, g.max.y - now.min.y);
                         if (body.velocity.y < 0) body.velocity = new Vector2(body.velocity.x, 0);
