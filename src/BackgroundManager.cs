@@ -106,6 +106,7 @@ public class BackgroundManager : MonoBehaviour {
 		}
 
 		postRiderPosX = Rider.Instance.transform.position.x;
+		stopTimeElapsed = 0;
 
 		Vector3 pos = closeRangeView.localPosition;
 		float speed = CLOSE_VIEW_SPEED * GetSpeedByRider();
