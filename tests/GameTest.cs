@@ -20,10 +20,25 @@ public abstract class GameTest : IDisposable
         Host.Start(market, Data);
     }
 
+    /// <summary>Leaves the PlayerPrefs a previous start would have saved (ints, or strings).</summary>
+    protected void Saved(params (string key, object value)[] prefs)
+    {
+        Engine.Reset(Data);
+        foreach (var (key, value) in prefs)
+            if (value is int i) PlayerPrefs.SetInt(key, i); else PlayerPrefs.SetString(key, (string)value);
+        PlayerPrefs.Save();
+    }
+
     /// <summary>From the start through the splash and the title into the game.</summary>
     protected void ToGame(AppManager.MARKET market = AppManager.MARKET.OPEN_MARKET)
     {
         Start(market);
+        IntoGame();
+    }
+
+    /// <summary>From the splash through the title into the game.</summary>
+    protected void IntoGame()
+    {
         Host.Wait(7);
         Host.Click("TitleManager.ClickStartBtn");
         Host.Wait(0.2);

@@ -8,15 +8,6 @@ using Xunit;
 /// pool) and the rules under them.</summary>
 public class MetaTests : GameTest
 {
-    /// <summary>Leaves the PlayerPrefs a previous start would have saved.</summary>
-    private void Saved(params (string key, object value)[] prefs)
-    {
-        Engine.Reset(Data);
-        foreach (var (key, value) in prefs)
-            if (value is int i) PlayerPrefs.SetInt(key, i); else PlayerPrefs.SetString(key, (string)value);
-        PlayerPrefs.Save();
-    }
-
     private static string Tx(string name) { return Object.FindObjectsOfType<Text>().First(t => t.name == name).text; }
     private static bool Popup(string name) { return Host.Screen().Contains("[popup] " + name); }
     private static ulong Points { get { return Find<PointManager>().currentPoint; } }

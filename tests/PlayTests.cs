@@ -10,24 +10,12 @@ public class PlayTests : GameTest
     private static Rider Rider { get { return Rider.Instance; } }
     private static ulong Points { get { return PointManager.Instance.currentPoint; } }
 
-    /// <summary>Saves what earlier draws and runs would have left (owned cards, flags, more),
-    /// then starts again from that save into the game.</summary>
-    private void ToGameWith(Action<Action<int>> save)
-    {
-        Start();
-        save(id => PlayerPrefs.SetInt("ownItemSum" + id, PlayerPrefs.GetInt("ownItemSum" + id) + 1));
-        Engine.Quit();
-        ToGame();
-    }
-
+    /// <summary>Into the game from a save that owns the cards, past the first tutorials.</summary>
     private void ToGameOwning(params int[] cards)
     {
-        ToGameWith(own =>
-        {
-            foreach (int id in cards) own(id);
-            PlayerPrefs.SetInt("tutorialJump", 1);
-            PlayerPrefs.SetInt("tutorialGatya", 1);
-        });
+        Saved(cards.GroupBy(id => id).Select(g => ("ownItemSum" + g.Key, (object)g.Count()))
+            .Concat(new (string, object)[] { ("tutorialJump", 1), ("tutorialGatya", 1) }).ToArray());
+        ToGame();
     }
 
     /// <summary>A prefab laid on the current course at an offset from the rider.</summary>
@@ -85,7 +73,8 @@ public class PlayTests : GameTest
     [Fact]
     public void RiderJumpsChargesPausesAndResumes()
     {
-        ToGameWith(own => { for (int i = 0; i < 5; i++) own(105); });
+        Saved(("ownItemSum105", 5));
+        ToGame();
         Assert.Contains("[popup] TutorialPopUp", Host.Screen());
         Assert.False(GameManager.IsPlaying);
         Assert.Equal(1, PlayerPrefs.GetInt("tutorialJump"));
@@ -257,14 +246,9 @@ public class PlayTests : GameTest
     [Fact]
     public void ItemCoinsLaidAndTakenGiveEffectsAndPoints()
     {
-        int[] items = { 104, 106, 107, 108, 202, 306 };
-        ToGameWith(own =>
-        {
-            foreach (int id in items) own(id);
-            PlayerPrefs.SetInt("tutorialJump", 1);
-            PlayerPrefs.SetInt("tutorialGatya", 1);
-            PlayerPrefs.SetInt("creditCoinTime", 180);
-        });
+        Saved(("ownItemSum104", 1), ("ownItemSum106", 1), ("ownItemSum107", 1), ("ownItemSum108", 1), ("ownItemSum202", 1),
+            ("ownItemSum306", 1), ("tutorialJump", 1), ("tutorialGatya", 1), ("creditCoinTime", 180));
+        ToGame();
         Host.Wait(2);
         Transform next = GameObject.Find("course:1").transform;
         Assert.NotEmpty(next.gameObject.GetComponentsInChildren<LargePointCoin>());
@@ -392,11 +376,8 @@ public class PlayTests : GameTest
     [Fact]
     public void DrawGaugeBadgeTutorialAndButtons()
     {
-        ToGameWith(own =>
-        {
-            PlayerPrefs.SetInt("tutorialJump", 1);
-            PlayerPrefs.SetString("currentPoint", "300");
-        });
+        Saved(("tutorialJump", 1), ("currentPoint", "300"));
+        ToGame();
         GameUI_Playing ui = Find<GameUI_Playing>();
         Assert.Equal("42.86", ui.nextGatyaTx.text);
         Assert.False(ui.gatyaBatch.activeSelf);

@@ -7,27 +7,6 @@ using Xunit;
 
 public class RuleTests : GameTest
 {
-    /// <summary>Starts, writes what an earlier start would have left (int, or string for a
-    /// string value), quits and starts again on the same data.</summary>
-    private void StartWith(params (string key, object value)[] prefs)
-    {
-        Start();
-        foreach (var (key, value) in prefs)
-        {
-            if (value is string s) PlayerPrefs.SetString(key, s);
-            else PlayerPrefs.SetInt(key, (int)value);
-        }
-        Engine.Quit();
-        Start();
-    }
-
-    private void ToGameAgain()
-    {
-        Host.Wait(7);
-        Host.Click("TitleManager.ClickStartBtn");
-        Host.Wait(0.2);
-    }
-
     private static void Own(int id, int count)
     {
         PlayerPrefs.SetInt("ownItemSum" + id, count);
@@ -95,8 +74,9 @@ public class RuleTests : GameTest
     [Fact]
     public void PointDrawForcedCards()
     {
-        StartWith(("ownItemSum102", 5), ("currentPoint", "100000000"), ("tutorialJump", 1), ("tutorialGatya", 1));
-        ToGameAgain();
+        Saved(("ownItemSum102", 5), ("currentPoint", "100000000"), ("tutorialJump", 1), ("tutorialGatya", 1));
+        Start();
+        IntoGame();
         Assert.Equal(10UL, PointManager.Instance.autoPoint);
         Host.Click("GameUI_Playing.ClickGatyaBtn");
         Host.Wait(0.1);
@@ -146,7 +126,8 @@ public class RuleTests : GameTest
     [Fact]
     public void AutoPointFormula()
     {
-        StartWith(("ownItemSum101", 2), ("ownItemSum202", 1), ("ownItemSum301", 1));
+        Saved(("ownItemSum101", 2), ("ownItemSum202", 1), ("ownItemSum301", 1));
+        Start();
         Assert.Equal(201UL, PointManager.Instance.autoPoint); // (2 + 10 + 100) x 1.8
         Assert.Equal(201UL, ItemManager.CalAutoPointFromOwnCards());
         Own(101, 3);
@@ -165,8 +146,9 @@ public class RuleTests : GameTest
     [Fact]
     public void ComboAndLevelRules()
     {
-        StartWith(("ownItemSum205", 2));
-        ToGameAgain();
+        Saved(("ownItemSum205", 2));
+        Start();
+        IntoGame();
         CloseTutorials();
         GameUI_Playing ui = Find<GameUI_Playing>();
         Assert.Equal(1, RiderComboManager.level);
@@ -209,10 +191,11 @@ public class RuleTests : GameTest
     [Fact]
     public void IdleCapIsChargeHoursPlusChargeCards()
     {
-        StartWith(("ownItemSum305", 2), ("tutorialJump", 1), ("tutorialGatya", 1));
+        Saved(("ownItemSum305", 2), ("tutorialJump", 1), ("tutorialGatya", 1));
+        Start();
         Assert.Equal(14, PointManager.GetAvailablePointChargeTime());
         Assert.Equal(280UL, PointManager.Instance.autoPoint); // 200 x 1.4
-        ToGameAgain();
+        IntoGame();
         ulong before = PointManager.Instance.currentPoint;
         Host.Sleep(20 * 3600);
         Host.Wait(0.2);
@@ -226,8 +209,9 @@ public class RuleTests : GameTest
     [Fact]
     public void DailyDrawComesBackOnTheNextDay()
     {
-        StartWith(("tutorialJump", 1), ("tutorialGatya", 1), ("tutorialPlayedGatya", 1));
-        ToGameAgain();
+        Saved(("tutorialJump", 1), ("tutorialGatya", 1), ("tutorialPlayedGatya", 1));
+        Start();
+        IntoGame();
         Host.Click("GameUI_Playing.ClickGatyaBtn");
         Host.Wait(0.1);
         GatyaManager gatya = Find<GatyaManager>();
@@ -255,7 +239,8 @@ public class RuleTests : GameTest
     [Fact]
     public void BugsterTutorialOnePopupForSeveralThresholds()
     {
-        StartWith(("ownItemSum101", 7), ("ownItemSum103", 3), ("ownItemSum201", 3), ("ownItemSum109", 9));
+        Saved(("ownItemSum101", 7), ("ownItemSum103", 3), ("ownItemSum201", 3), ("ownItemSum109", 9));
+        Start();
         Host.Wait(0.1);
         TutorialManager.CheckIncreaseBugsterTutorial();
         Host.Wait(0.1);
@@ -282,8 +267,9 @@ public class RuleTests : GameTest
     [Fact]
     public void GameResumesOnlyWhenTheLastPopupCloses()
     {
-        StartWith(("ownItemSum101", 1));
-        ToGameAgain();
+        Saved(("ownItemSum101", 1));
+        Start();
+        IntoGame();
         Assert.NotNull(Find<TutorialPopUp>());
         Assert.True(Paused);
         Host.Sleep(600);
@@ -325,7 +311,7 @@ public class RuleTests : GameTest
         Start();
         Assert.False(SoundManager.EnableSe);
         Assert.True(SoundManager.EnableBgm);
-        ToGameAgain();
+        IntoGame();
         sound = SoundManager.Instance;
         Assert.True(sound.GameBgm.isPlaying);
         Host.Sleep(600);
