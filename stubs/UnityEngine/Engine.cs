@@ -52,7 +52,7 @@ namespace UnityEngine
             foreach (Object a in assets.Values) Kill(a);
             assets.Clear(); toDestroy.Clear(); nextFrame.Clear(); routines.Clear(); seen.Clear(); Exceptions.Clear();
             pendingScene = null; SceneName = null; fixedTime = 0; tapped = false; clockOffset = TimeSpan.Zero;
-            Time.time = 0; Time.frameCount = 0; Input.anyKeyDown = false; Physics2D.Reset();
+            Time.time = 0; Input.anyKeyDown = false; Physics2D.Reset();
             Application.persistentDataPath = dataPath;
             Directory.CreateDirectory(dataPath);
             PlayerPrefs.Load();
@@ -73,7 +73,6 @@ namespace UnityEngine
         /// <summary>Runs one frame; during runs inside it where a button press would.</summary>
         public static void Step(Action during = null)
         {
-            Time.frameCount++;
             Input.anyKeyDown = tapped;
             tapped = false;
             if (pendingScene != null) BuildScene();
@@ -368,20 +367,18 @@ namespace UnityEngine
         private class Routine
         {
             public MonoBehaviour owner;
-            public Stack<IEnumerator> stack = new Stack<IEnumerator>();
+            public IEnumerator it;
             public object wait;
             public float until;
-            public Coroutine handle = new Coroutine();
             public Action invoke;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var r = new Routine { owner = owner };
-            r.stack.Push(routine);
+            var r = new Routine { owner = owner, it = routine };
+            routines.Add(r);
             Advance(r);
-            if (!r.handle.done) routines.Add(r);
-            return r.handle;
+            return new Coroutine();
         }
 
         internal static void Invoke(MonoBehaviour owner, string name, float time)
@@ -393,40 +390,28 @@ namespace UnityEngine
         {
             foreach (Routine r in routines.ToArray())
             {
-                if (r.owner.destroyed || (r.invoke == null && !r.owner.gameObject.activeInHierarchy)) { Finish(r); continue; }
+                if (r.owner.destroyed || (r.invoke == null && !r.owner.gameObject.activeInHierarchy)) { routines.Remove(r); continue; }
                 if (r.invoke != null)
                 {
-                    if (!endOfFrame && Time.time >= r.until - 1e-5f) { Finish(r); r.invoke(); }
+                    if (!endOfFrame && Time.time >= r.until - 1e-5f) { routines.Remove(r); r.invoke(); }
                     continue;
                 }
                 bool ready = endOfFrame ? r.wait is WaitForEndOfFrame
                     : r.wait is WaitForSeconds ? Time.time >= r.until - 1e-5f
-                    : r.wait is Coroutine c ? c.done
                     : !(r.wait is WaitForEndOfFrame);
                 if (ready) Advance(r);
             }
         }
 
+        /// <summary>Runs a coroutine to its next yield: null waits a frame, WaitForSeconds its
+        /// time, WaitForEndOfFrame the frame's end.</summary>
         private static void Advance(Routine r)
         {
-            while (r.stack.Count > 0)
-            {
-                IEnumerator it = r.stack.Peek();
-                bool more = false;
-                Guard(() => more = it.MoveNext());
-                if (!more) { r.stack.Pop(); continue; }
-                r.wait = it.Current;
-                if (r.wait is IEnumerator nested) { r.stack.Push(nested); continue; }
-                if (r.wait is WaitForSeconds w) r.until = Time.time + w.seconds;
-                return;
-            }
-            Finish(r);
-        }
-
-        private static void Finish(Routine r)
-        {
-            r.handle.done = true;
-            routines.Remove(r);
+            bool more = false;
+            Guard(() => more = r.it.MoveNext());
+            if (!more) { routines.Remove(r); return; }
+            r.wait = r.it.Current;
+            if (r.wait is WaitForSeconds w) r.until = Time.time + w.seconds;
         }
 
         // ---- rendering ----

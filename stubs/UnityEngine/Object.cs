@@ -218,7 +218,6 @@ namespace UnityEngine
             if (gameObject.activeInHierarchy) Engine.AwakeTree(gameObject);
         }
 
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         internal IEnumerable<GameObject> Tree()
@@ -235,7 +234,7 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public class Coroutine : YieldInstruction { internal bool done; }
+    public class Coroutine : YieldInstruction { }
     public class WaitForSeconds : YieldInstruction
     {
         internal float seconds;

@@ -9,13 +9,12 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         public bool isKinematic;
 
-        /// <summary>A force over one fixed step.</summary>
+        /// <summary>A force over one fixed step, on mass 1.</summary>
         public void AddForce(Vector2 force)
         {
-            if (!isKinematic) velocity = velocity + force * (Engine.FixedStep / mass);
+            if (!isKinematic) velocity = velocity + force * Engine.FixedStep;
         }
     }
 

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public static Camera current;
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Color backgroundColor;
 

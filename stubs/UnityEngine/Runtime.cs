@@ -12,7 +12,6 @@ namespace UnityEngine
         /// <summary>The frame's time, or the fixed step inside FixedUpdate.</summary>
         public static float deltaTime = Engine.FrameTime;
         public static float time;
-        public static int frameCount;
     }
 
     public static class Input
@@ -105,13 +104,10 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int i) { return Math.Abs(i); }
         public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Max(float a, float b) { return Math.Max(a, b); }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
     }
 }
 
