@@ -49,6 +49,15 @@ public abstract class GameTest : IDisposable
         while (Host.Click("TutorialPopUp.ClickClose")) { }
     }
 
+    /// <summary>A prefab laid on the current course at an offset from the rider.</summary>
+    protected static GameObject Place(string prefab, float dx, float dy)
+    {
+        var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefab/Game/" + prefab));
+        go.transform.SetParent(CourseManager.Instance.GetCurrentCourse());
+        go.transform.position = Rider.Instance.transform.position + new Vector3(dx, dy);
+        return go;
+    }
+
     protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
     public void Dispose()

@@ -10,16 +10,15 @@ public class MetaTests : GameTest
 {
     private static string Tx(string name) { return Object.FindObjectsOfType<Text>().First(t => t.name == name).text; }
     private static bool Popup(string name) { return Host.Screen().Contains("[popup] " + name); }
-    private static ulong Points { get { return Find<PointManager>().currentPoint; } }
 
-    /// <summary>A coin of the course laid on the rider, picked up on the next physics step.</summary>
+    /// <summary>A coin laid on the rider, picked up on the next physics step.</summary>
     private static void Pick(string coin)
     {
-        var go = (GameObject)Object.Instantiate(Resources.Load("Prefab/Game/Coin/" + coin));
-        go.transform.SetParent(GameObject.Find("course:0").transform);
-        go.transform.position = Find<Rider>().transform.position + new Vector3(0, -0.5f);
+        Place("Coin/" + coin, 0, -0.5f);
         Host.Wait(0.05);
     }
+
+    private static ulong Points { get { return Find<PointManager>().currentPoint; } }
 
     // Job 9: sleep schedules the notifications; on return the wake-up popup brings the points for
     // the time away, capped at the charge hours; OK adds them, the ad button doubles them.

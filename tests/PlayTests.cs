@@ -18,15 +18,6 @@ public class PlayTests : GameTest
         ToGame();
     }
 
-    /// <summary>A prefab laid on the current course at an offset from the rider.</summary>
-    private static GameObject Place(string prefab, float dx, float dy)
-    {
-        var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefab/Game/" + prefab));
-        go.transform.SetParent(CourseManager.Instance.GetCurrentCourse());
-        go.transform.position = Rider.transform.position + new Vector3(dx, dy);
-        return go;
-    }
-
     /// <summary>Lays a bugster just under the falling rider and lets the rider land on it.</summary>
     private static GameObject StompOn(string enemy)
     {
