@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -18,7 +19,16 @@ public static class Host
         string data = "save";
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
-            if (args[i] == "--market") market = Enum.Parse<AppManager.MARKET>(args[i + 1]);
+            if (args[i] == "--market")
+            {
+                // The start offers the two store builds only; DEBUG is the maker's own build.
+                if (args[i + 1] != "SMART_PASS" && args[i + 1] != "OPEN_MARKET")
+                {
+                    Console.Error.WriteLine("--market takes SMART_PASS or OPEN_MARKET, not " + args[i + 1]);
+                    return 2;
+                }
+                market = Enum.Parse<AppManager.MARKET>(args[i + 1]);
+            }
             else if (args[i] == "--data") data = args[i + 1];
         }
         Start(market, data);
@@ -32,6 +42,8 @@ public static class Host
     public static void Start(AppManager.MARKET market, string data)
     {
         Engine.Reset(Path.GetFullPath(data));
+        // The game's web requests (DateTimeNist) go to the time server's stand-in on this machine.
+        WebRequest.DefaultWebProxy = new WebProxy(TimeServer.Start());
         Scenes.Register(market);
         SceneManager.LoadScene("Init");
         Engine.Step();

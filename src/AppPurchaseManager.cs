@@ -83,6 +83,7 @@ public class AppPurchaseManager : SingletonMonoBehaviour<AppPurchaseManager>, IS
 
         // Sometimes the device deems a purchase as eligible but then proceeds to fail it immediately after prompting the user, setting m_PurchaseInProgress to false in that situation is valid
         m_PurchaseInProgress = false;
+        PopUpManager.DeleteTempGameStopPopUp();
     }
 
     public void OnInitializeFailed(InitializationFailureReason error)

@@ -2,8 +2,9 @@
  * Base behaviour for a helper that runs beside the rider for a limited time. In START, physics
  * speeds it up until it reaches its spot ahead of or behind the rider. In PLAY, its x is pinned to
  * that spot. In STOP, it drops back and is destroyed once it falls the screen-edge distance
- * behind. Subclasses set the side, the duration and the animation in SetCompanion, which Start
- * calls once.
+ * behind, or once it leaves the screen; either way the rider is free for the next companion.
+ * Subclasses set the side, the duration and the animation in SetCompanion, which Start calls
+ * once.
  */
 using UnityEngine;
 using Spine.Unity;
@@ -115,5 +116,6 @@ public class Companion  : MonoBehaviour {
 
 	void OnBecameInvisible() {
 		Destroy(gameObject);
+		SingletonMonoBehaviour<Rider>.Instance.isCompanion = false;
 	}
 }

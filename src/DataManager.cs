@@ -40,6 +40,7 @@ public class DataManager {
 
 	public static void SetServerCurrentTime()
 	{
+		PlayerPrefs.SetString(PP_SERVER_TIME, DateTimeNist.Now.Ticks.ToString());
 	}
 
 	public static bool CheckLocalDateTimeIsCorrect()

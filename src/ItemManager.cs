@@ -43,10 +43,10 @@ public class ItemManager : MonoBehaviour {
     public static int GetRandomCardId() {
         int rand = UnityEngine.Random.Range(0, RATIO_NORMAL_CARD + RATIO_RARE_CARD + RATIO_SUPER_RARE_CARD);
 
-        if (rand <= RATIO_NORMAL_CARD) {
+        if (rand < RATIO_NORMAL_CARD) {
             var id = NormalItemsId[UnityEngine.Random.Range(0, NormalItemsId.Length)];
             return id;
-        } else if (rand <= (RATIO_NORMAL_CARD + RATIO_RARE_CARD)) {
+        } else if (rand < (RATIO_NORMAL_CARD + RATIO_RARE_CARD)) {
             var id = RareItemsId[UnityEngine.Random.Range(0, RareItemsId.Length)];
             if (id == 204 && SumOwnCard(203) == 0) {
                 id = 203;
@@ -62,10 +62,10 @@ public class ItemManager : MonoBehaviour {
     public static int GetRandomCardIdByGatya() {
         int rand = UnityEngine.Random.Range(0, RATIO_NORMAL_CREDIT + RATIO_RARE_CREDIT + RATIO_SUPER_CREDIT);
 
-        if (rand <= RATIO_NORMAL_CREDIT) {
+        if (rand < RATIO_NORMAL_CREDIT) {
             var id = NormalItemsId[UnityEngine.Random.Range(0, NormalItemsId.Length)];
             return id;
-        } else if (rand <= (RATIO_NORMAL_CREDIT + RATIO_RARE_CREDIT)) {
+        } else if (rand < (RATIO_NORMAL_CREDIT + RATIO_RARE_CREDIT)) {
             var id = RareItemsId[UnityEngine.Random.Range(0, RareItemsId.Length)];
             if (id == 204 && SumOwnCard(203) == 0) {
                 id = 203;

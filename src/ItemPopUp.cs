@@ -47,7 +47,7 @@ public class ItemPopUp : DefaultPopUp
 			//共通のexpとtime
 			//スーパーレアは同行時間を計算するために場合分け
 			float time = (cardId < 300 ? ItemInformation.CalEffectiveTime(cardId) : ItemInformation.CalCompanionTime(cardId));
-			param += MakeParamString(itemData.mainParam, time.ToString("F1") + "pt");
+			param += MakeParamString(itemData.mainParam, time.ToString("F1") + "秒");
 			param += MakeParamString("取得ポイント", PointFormatter.N0(ItemInformation.CalExp(cardId)) + "pt");
 		}
 

@@ -163,8 +163,9 @@ public class PointManager : SingletonMonoBehaviour<PointManager> {
     void Update() {
         timeElapsed += Time.deltaTime;
         if (timeElapsed * autoPoint >= 1) {
-            AddPoint((ulong)(autoPoint * timeElapsed));
-            timeElapsed = 0;
+            ulong addPoint = (ulong)(autoPoint * timeElapsed);
+            AddPoint(addPoint);
+            timeElapsed -= (float)addPoint / autoPoint;
         }
 
         //UIを更新する

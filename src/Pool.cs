@@ -31,10 +31,11 @@ public class Pool : MonoBehaviour
 					return ObjectPool [i];
 				}
 			} else {
-				// A destroyed slot is refilled with an inactive instance but is not returned on
-				// this pass. A null result means every slot is active.
+				// A destroyed slot is refilled and the new instance handed out. A null result
+				// means every slot is active.
 				ObjectPool [i] = (GameObject)Instantiate (ObjectToPool);
-				ObjectPool [i].SetActive (false);
+				ObjectPool [i].SetActive (true);
+				return ObjectPool [i];
 			}
 		}
 		return null;

@@ -1,6 +1,9 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,10 +13,13 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     protected readonly StringWriter Log = new StringWriter();
+    private readonly CultureInfo culture = CultureInfo.CurrentCulture;
     protected readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
     protected void Start(AppManager.MARKET market = AppManager.MARKET.OPEN_MARKET)
     {
+        // Numbers read as the game writes them with N0 (1,000), whatever the machine's culture.
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Engine.Out = Log;
         RiderComboManager.Init();
         RiderComboManager.ClearHitCombo();
@@ -58,11 +64,21 @@ public abstract class GameTest : IDisposable
         return go;
     }
 
+    /// <summary>Plays the store's part in a completed purchase, which its stand-in never makes:
+    /// the product of the store the game initialised goes to the game's ProcessPurchase.</summary>
+    protected static void Bought(int item)
+    {
+        var store = (IStoreController)typeof(AppPurchaseManager).GetField("m_Controller", BindingFlags.Instance | BindingFlags.NonPublic)
+            .GetValue(AppPurchaseManager.Instance);
+        AppPurchaseManager.Instance.ProcessPurchase(new PurchaseEventArgs(store.products.all[item]));
+    }
+
     protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
     public void Dispose()
     {
         Engine.Out = Console.Out;
+        CultureInfo.CurrentCulture = culture;
         Exception[] thrown = Engine.Exceptions.ToArray();
         if (Directory.Exists(Data)) Directory.Delete(Data, true);
         Assert.Empty(thrown);

@@ -86,17 +86,24 @@ public class MetaTests : GameTest
     }
 
     // Job 10: the daily draw is free once a day and its show can be skipped; the credit draw costs 15
-    // credits, and without them opens the buy popup.
+    // credits, and without them opens the buy popup; in OPEN_MARKET its button shows only from 15.
     [Fact]
     public void DailyAndCreditDraws()
     {
         Saved(("tutorialJump", 1), ("tutorialPlayedGatya", 1), ("ownItemSum101", 1));
-        ToGame(AppManager.MARKET.DEBUG);
+        ToGame();
         Host.Click("GameUI_Playing.ClickGatyaBtn");
         Host.Wait(0.1);
         GatyaManager gatya = Find<GatyaManager>();
+        Assert.False(gatya.moneyGatyaBtn.activeSelf);
+        Host.Click("GatyaManager.ClickGatyaByCreditBtn");
+        Assert.True(Popup("BuyItemPopUp"));
+        Host.Click("BuyItemPopUp.ClickItemBtn", "0");
+        Host.Wait(0.1);
+        Bought(0);
         Assert.True(gatya.dailyGatyaBtn.activeSelf);
         Host.Click("GatyaManager.ClickDailyGatyaBtn");
+        Assert.True(gatya.moneyGatyaBtn.activeSelf);
         Host.Click("GatyaManager.ClickSkip");
         Assert.Equal(2, ItemManager.SumAllCards());
         Assert.NotNull(Find<ItemCard>());
@@ -105,9 +112,6 @@ public class MetaTests : GameTest
         Host.Wait(1);
         while (Host.Click("ItemPopUp.ClickClose") || Host.Click("TutorialPopUp.ClickClose")) { }
 
-        Host.Click("GatyaManager.ClickGatyaByCreditBtn");
-        Assert.True(Popup("BuyItemPopUp"));
-        Host.Click("BuyItemPopUp.ClickItemBtn", "0");
         Assert.Equal(20, DataManager.GetCredit());
         Host.Click("GatyaManager.ClickGatyaByCreditBtn");
         Assert.Equal(5, DataManager.GetCredit());
@@ -169,7 +173,8 @@ public class MetaTests : GameTest
     }
 
     // Job 12: the settings show the statistics, save the toggles (notifications off: none scheduled),
-    // show the item information, open the review page, share with the image, and lead back and to the title.
+    // show the item information, open the review page, restore purchases, share with the image, and
+    // lead back and to the title.
     [Fact]
     public void SettingsShowStatisticsAndSaveToggles()
     {
@@ -207,9 +212,11 @@ public class MetaTests : GameTest
         Assert.Contains("share text: 総獲得ポイント、" + total, Log.ToString());
         Assert.Contains("image: " + share, Log.ToString());
         Assert.True(File.Exists(share));
+        Host.Click("SettingSceneManager.ClickRestoreBtn");
 
         Host.Click("SettingSceneManager.ClickBackBtn");
         Host.Wait(0.1);
+        Assert.Contains("Transactions restored.:True", Log.ToString());
         Assert.Equal("Game", Engine.SceneName);
         Host.Click("GameUI_Playing.ClickSettingBtn");
         Host.Wait(0.1);
@@ -218,21 +225,8 @@ public class MetaTests : GameTest
         Assert.Equal("Title", Engine.SceneName);
     }
 
-    // Issue 4 (a), job 12: restoring purchases in the settings is answered by the store.
-    [Fact]
-    public void RestorePurchasesIsAnswered()
-    {
-        Saved(("tutorialJump", 1));
-        ToGame();
-        Host.Click("GameUI_Playing.ClickSettingBtn");
-        Host.Wait(0.1);
-        Host.Click("SettingSceneManager.ClickRestoreBtn");
-        Host.Wait(0.1);
-        Assert.Contains("Transactions restored.:True", Log.ToString());
-    }
-
-    // Job 13: the buy popup shows the store's prices and the store's unpaid answer adds no credits;
-    // the DEBUG market grants them at once, and the count shown rises to them.
+    // Job 13: the buy popup shows the store's prices; the purchase goes through the store, whose
+    // unpaid answer adds no credits and lets the game go on.
     [Fact]
     public void BuyingCredits()
     {
@@ -243,18 +237,10 @@ public class MetaTests : GameTest
         Assert.Equal("0", Find<BuyItemPopUp>().pricesTx[0].text);
         Host.Click("BuyItemPopUp.ClickItemBtn", "0");
         Host.Wait(0.1);
-        Assert.Contains("[IAP] purchase jp.co.obriro.exaidchariso.coin1 (unpaid)", Log.ToString());
+        Assert.Contains("[IAP] purchase " + BuyItemPopUp.itemURI + "1 (unpaid)", Log.ToString());
         Assert.Equal(0, DataManager.GetCredit());
-        Engine.Quit();
-
-        ToGame(AppManager.MARKET.DEBUG);
-        Host.Click("PointManager.ClickBuyCreditBtn");
-        Host.Click("BuyItemPopUp.ClickItemBtn", "1");
-        Assert.Equal(85, DataManager.GetCredit());
-        Host.Wait(0.2);
-        Assert.InRange(int.Parse(Tx("creditTx")), 1, 84);
-        Host.Wait(1);
-        Assert.Equal("85", Tx("creditTx"));
+        Assert.False(Popup("temp"));
+        Assert.True(GameManager.IsPlaying);
     }
 
     // Job 14: a credit coin's popup offers an ad for a credit; sound and game stop while it plays
@@ -287,13 +273,12 @@ public class MetaTests : GameTest
     public void SaveDataOutlastsRestart()
     {
         Saved(("currentPoint", "1000"));
-        ToGame(AppManager.MARKET.DEBUG);
+        ToGame();
         CloseTutorials();
         Host.Click("GameUI_Playing.ClickGatyaBtn");
         Host.Wait(0.1);
         Host.Click("GatyaManager.ClickGatyaBtn");
-        Host.Click("GatyaManager.ClickGatyaByCreditBtn");
-        Host.Click("BuyItemPopUp.ClickItemBtn", "0");
+        Bought(0);
         Host.Wait(4);
         Host.Click("ItemPopUp.ClickClose");
         CloseTutorials();
@@ -308,7 +293,7 @@ public class MetaTests : GameTest
         ulong points = Points, total = AchivementManager.pointInGame;
         Engine.Quit();
 
-        Start(AppManager.MARKET.DEBUG);
+        Start();
         Assert.Equal(points, Points);
         Assert.Equal(total, AchivementManager.pointInGame);
         Assert.Equal(20, DataManager.GetCredit());
@@ -318,7 +303,8 @@ public class MetaTests : GameTest
         Assert.False(SoundManager.EnableBgm || SoundManager.EnableSe || SettingSceneManager.LoadNotificationEnabled());
     }
 
-    // Job 16: Pool hands out its inactive copies, takes deactivated ones back and refills destroyed ones.
+    // Job 16: Pool hands out its inactive copies, takes deactivated ones back and refills destroyed
+    // ones, handing a refilled copy out on the same call.
     [Fact]
     public void PoolHandsOutAndRefills()
     {
@@ -331,10 +317,11 @@ public class MetaTests : GameTest
         Assert.Null(pool.GetObject());
         a.SetActive(false);
         Assert.Same(a, pool.GetObject());
+        Object.Destroy(a);
         Object.Destroy(b);
         Host.Wait(0.02);
-        GameObject c = pool.GetObject() ?? pool.GetObject();
-        Assert.True(c != null && c != b && c.activeSelf && c.name == "shot(Clone)");
+        GameObject c = pool.GetObject();
+        Assert.True(c != null && c != a && c != b && c.activeSelf && c.name == "shot(Clone)");
     }
 
     // Issue 4 (b), job 6: a popup stops a running companion's body and closing it lets it run again.

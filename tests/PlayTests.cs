@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -44,17 +45,18 @@ public class PlayTests : GameTest
         Start();
         for (int i = 0; i < 100 && Engine.SceneName != "Title"; i++) Host.Wait(0.1);
         Assert.NotNull(Find<BackgroundManager>());
+        string[] walkers = (string[])typeof(TitleManager).GetField("walkers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<TitleManager>());
         Host.Wait(2.5);
         TitleWalker first = Find<TitleWalker>();
-        Assert.Equal("ExaidWalker(Clone)", first.name);
+        Assert.Equal(walkers[0] + "(Clone)", first.name);
         float x = first.transform.position.x;
         Host.Wait(1);
         Assert.True(first.transform.position.x > x + 4, "the walker walks to the right");
         Host.Wait(3);
         Assert.False(first, "the walker goes once it has crossed");
-        Assert.Equal(new[] { "BugsterWalker(Clone)" }, Names<TitleWalker>());
+        Assert.Equal(new[] { walkers[walkers.Length - 1] + "(Clone)" }, Names<TitleWalker>());
         Host.Wait(4);
-        Assert.Contains("BraveWalker(Clone)", Names<TitleWalker>());
+        Assert.Contains(walkers[1] + "(Clone)", Names<TitleWalker>());
         Host.Click("TitleManager.ClickStartBtn");
         Host.Wait(0.1);
         Assert.Equal("Game", Engine.SceneName);
@@ -238,21 +240,12 @@ public class PlayTests : GameTest
     public void ItemCoinsLaidAndTakenGiveEffectsAndPoints()
     {
         Saved(("ownItemSum104", 1), ("ownItemSum106", 1), ("ownItemSum107", 1), ("ownItemSum108", 1), ("ownItemSum202", 1),
-            ("ownItemSum306", 1), ("tutorialJump", 1), ("tutorialGatya", 1), ("creditCoinTime", 180));
+            ("ownItemSum306", 1), ("tutorialJump", 1), ("tutorialGatya", 1), ("creditCoinTime", 180), ("firstGetCreditCoin", 1));
         ToGame();
         Host.Wait(2);
         Transform next = GameObject.Find("course:1").transform;
         Assert.NotEmpty(next.gameObject.GetComponentsInChildren<LargePointCoin>());
         Assert.NotEmpty(next.gameObject.GetComponentsInChildren<CreditCoin>());
-
-        // A credit coin offers an ad for a credit, the first time with its tutorial.
-        Place("Coin/CreditCoin", 0, 0);
-        Host.Wait(0.1);
-        Assert.NotNull(Find<CreditCoinPopUp>());
-        Assert.Equal(1, PlayerPrefs.GetInt("firstGetCreditCoin"));
-        CloseTutorials();
-        Host.Click("CreditCoinPopUp.ClickCloseBtn");
-        Assert.True(GameManager.IsPlaying);
 
         // Items come once the timer (60 s less 5 s per item card) has run on a new course.
         string[] timed = { "MagnetCoin", "MutekiCoin", "BoosterCoin", "LevelupCoin", "ShakarikiCoin" };
@@ -325,6 +318,11 @@ public class PlayTests : GameTest
         Host.Wait(0.4);
         Assert.False(target);
         Assert.Equal(1, Played(SeDataIndex.BLOW_BRAVE));
+
+        // Once the helpers have gone, a course laid after the call time (70 s) holds the next companion coin.
+        Func<bool> laid = () => UnityEngine.Object.FindObjectsOfType<MovingItemDefault>().Any(c => c is BraveCoin || c is PoppyCoin || c is SnipeCoin);
+        for (int i = 0; i < 90 && !laid(); i++) Host.Wait(1);
+        Assert.True(laid(), "a companion coin comes again");
     }
 
     // Job 7: courses follow one another and the old goes; the city scrolls in three layers; sky by hour; clouds wrap.

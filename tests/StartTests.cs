@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -16,5 +17,15 @@ public class StartTests : GameTest
         Host.Tap();
         Host.Wait(0.1);
         Assert.Equal("Title", Engine.SceneName);
+    }
+
+    // Job 17: at the start AppManager keeps the time server's time (the stand-in's, from the
+    // device clock) under "serverTime".
+    [Fact]
+    public void StartKeepsServerTime()
+    {
+        Start();
+        long kept = long.Parse(PlayerPrefs.GetString("serverTime"));
+        Assert.InRange(Engine.DeviceNow.Ticks - kept, -TimeSpan.TicksPerSecond, TimeSpan.TicksPerSecond);
     }
 }

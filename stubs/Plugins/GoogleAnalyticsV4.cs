@@ -1,12 +1,8 @@
-// Stand-in for Google Analytics for Unity (GoogleAnalyticsV4): prints each hit and keeps it in Hits.
-using System.Collections.Generic;
+// Stand-in for Google Analytics for Unity (GoogleAnalyticsV4): prints each hit.
 using UnityEngine;
 
 public class GoogleAnalyticsV4 : MonoBehaviour
 {
-    // Every hit sent, oldest first.
-    public List<string> Hits = new List<string>();
-
     public void LogScreen(string title)
     {
         Send("screen " + title);
@@ -19,7 +15,6 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 
     private void Send(string hit)
     {
-        Hits.Add(hit);
         Debug.Log("[GA] " + hit);
     }
 }

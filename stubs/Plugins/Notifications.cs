@@ -1,7 +1,6 @@
-// Stand-in for Area730 Android local notifications (Area730.Notifications): keeps the
-// scheduled notifications in a list instead of handing them to the OS.
+// Stand-in for Area730 Android local notifications (Area730.Notifications): prints the
+// scheduled notifications instead of handing them to the OS.
 using System;
-using System.Collections.Generic;
 
 namespace Area730.Notifications
 {
@@ -54,18 +53,13 @@ namespace Area730.Notifications
 
     public static class AndroidNotifications
     {
-        // The notifications now scheduled, in scheduling order.
-        public static List<Notification> Scheduled = new List<Notification>();
-
         public static void scheduleNotification(Notification notification)
         {
-            Scheduled.Add(notification);
             UnityEngine.Debug.Log("[Notifications] scheduled " + notification);
         }
 
         public static void cancelAll()
         {
-            Scheduled.Clear();
             UnityEngine.Debug.Log("[Notifications] cancelled all");
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a local store that knows the configured
-// products but no prices, and answers purchases as unpaid (cancelled) unless
-// UnityPurchasing.Paid is set. Every answer comes on a later frame.
+// products but no prices, and answers every purchase as unpaid (cancelled). Every answer comes
+// on a later frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -105,12 +105,10 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public readonly string id;
-        public readonly ProductType type;
 
-        public ProductDefinition(string id, ProductType type)
+        public ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
     }
 
@@ -181,18 +179,16 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
 
         // Settings of every store the stand-in pretends to be.
         private class StoreConfiguration : IGooglePlayConfiguration
         {
-            public string publicKey;
-
             public void SetPublicKey(string key)
             {
-                publicKey = key;
+                // The stand-in checks no receipts.
             }
         }
     }
@@ -224,10 +220,6 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        // When true, purchases are paid (ProcessPurchase) instead of cancelled.
-        // Only test code sets it.
-        public static bool Paid = false;
-
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var store = new Store(listener, builder.products);
@@ -238,7 +230,6 @@ namespace UnityEngine.Purchasing
         private class Store : IStoreController, IExtensionProvider, IAppleExtensions
         {
             private readonly IStoreListener listener;
-            private Action<Product> deferredListener;
 
             public ProductCollection products { get; }
 
@@ -264,20 +255,8 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(Product product)
             {
-                bool paid = Paid;
-                Debug.Log("[IAP] purchase " + product.definition.id + (paid ? " (paid)" : " (unpaid)"));
-                Engine.NextFrame(() =>
-                {
-                    if (paid)
-                    {
-                        PurchaseProcessingResult result = listener.ProcessPurchase(new PurchaseEventArgs(product));
-                        Debug.Log("[IAP] " + product.definition.id + ": " + result);
-                    }
-                    else
-                    {
-                        listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
-                    }
-                });
+                Debug.Log("[IAP] purchase " + product.definition.id + " (unpaid)");
+                Engine.NextFrame(() => listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled));
             }
 
             public T GetExtension<T>() where T : IStoreExtension
@@ -287,8 +266,7 @@ namespace UnityEngine.Purchasing
 
             public void RegisterPurchaseDeferredListener(Action<Product> callback)
             {
-                // Kept only; the stand-in never defers a purchase.
-                deferredListener = callback;
+                // The stand-in never defers a purchase.
             }
 
             public void RestoreTransactions(Action<bool> callback)

@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime (Spine / Spine.Unity): a skeleton animation component
-// that only remembers what it was told (animation, loop, skin, alpha, time scale).
+// that only remembers what it was told (animation, skin, alpha, time scale).
 namespace Spine
 {
     // The animation tracks of a skeleton; keeps the last animation set.
@@ -7,16 +7,12 @@ namespace Spine
     {
         public float TimeScale = 1f;
 
-        // Name, loop flag and track of the last animation set (null before any).
+        // Name of the last animation set (null before any).
         public string Current { get; private set; }
-        public bool Loop { get; private set; }
-        public int Track { get; private set; }
 
         public void SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            Track = trackIndex;
             Current = animationName;
-            Loop = loop;
         }
     }
 

@@ -64,8 +64,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Collider2D collider;
-        public Rigidbody2D rigidbody;
     }
 
     public struct RaycastHit2D
@@ -150,12 +148,12 @@ namespace UnityEngine
                     if (bodies[i] == bodies[j] || !boxes[i].Intersects(boxes[j])) continue;
                     var pair = (colliders[i], colliders[j]);
                     overlapping.Add(pair);
-                    if (!touching.Contains(pair)) Enter(colliders[i], colliders[j], bodies[i], bodies[j]);
+                    if (!touching.Contains(pair)) Enter(colliders[i], colliders[j]);
                 }
             touching = overlapping;
         }
 
-        private static void Enter(Collider2D a, Collider2D b, Rigidbody2D bodyA, Rigidbody2D bodyB)
+        private static void Enter(Collider2D a, Collider2D b)
         {
             if (a.isTrigger || b.isTrigger)
             {
@@ -164,8 +162,8 @@ namespace UnityEngine
             }
             else
             {
-                Engine.Send(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b, rigidbody = bodyB });
-                Engine.Send(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a, rigidbody = bodyA });
+                Engine.Send(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject });
+                Engine.Send(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject });
             }
         }
     }

@@ -144,8 +144,6 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>The last trigger set (the stand-in's own, for reading).</summary>
-        public string lastTrigger;
-        public void SetTrigger(string name) { lastTrigger = name; }
+        public void SetTrigger(string name) { }
     }
 }
