@@ -74,22 +74,22 @@ public static class Host
         string method = target.Substring(dot + 1);
         int index = typeAndIndex.Length > 1 ? int.Parse(typeAndIndex[1]) - 1 : 0;
         Type type = typeof(AppManager).Assembly.GetType(typeAndIndex[0]);
-        MonoBehaviour[] found = type == null ? new MonoBehaviour[0]
-            : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(type.IsInstanceOfType).ToArray();
-        if (index >= found.Length)
-        {
-            Console.WriteLine("no active " + target.Substring(0, dot));
-            return false;
-        }
-        MethodInfo m = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
-        object[] args = m.GetParameters().Length == 0 ? null
-            : new object[] { m.GetParameters()[0].ParameterType == typeof(int) ? (object)int.Parse(arg) : arg };
+        bool pressed = false;
+        // Looked up inside the frame, once a scene loaded by the last command is built.
         Engine.Step(() =>
         {
+            MonoBehaviour[] found = type == null ? new MonoBehaviour[0]
+                : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(type.IsInstanceOfType).ToArray();
+            if (index >= found.Length) return;
+            pressed = true;
+            MethodInfo m = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
+            object[] args = m.GetParameters().Length == 0 ? null
+                : new object[] { m.GetParameters()[0].ParameterType == typeof(int) ? (object)int.Parse(arg) : arg };
             try { m.Invoke(found[index], args); }
             catch (TargetInvocationException e) { throw e.InnerException; }
         });
-        return true;
+        if (!pressed) Console.WriteLine("no active " + target.Substring(0, dot));
+        return pressed;
     }
 
     /// <summary>The app goes to the background for the seconds given, and comes back.</summary>
