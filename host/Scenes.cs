@@ -99,6 +99,8 @@ public static class Scenes
     {
         GameObject weapon = Child(rider, name, typeof(BoxCollider2D), typeof(WeaponArea));
         weapon.GetComponent<BoxCollider2D>().isTrigger = true;
+        // Off until Rider.SetAnimation switches it on for its move.
+        weapon.SetActive(false);
         return weapon;
     }
 
