@@ -160,7 +160,13 @@ public static class Scenes
         if (path.StartsWith("Prefab/Game/Companion/") && go.GetComponent<Companion>() != null)
             go.AddComponent<BoxCollider2D>().isTrigger = true;
         if (name == "SnipeShot") go.AddComponent<BoxCollider2D>();
-        if (name == "MagnetArea") go.AddComponent<BoxCollider2D>().isTrigger = true;
+        if (name == "MagnetArea")
+        {
+            // A magnet's reach: 3 units each way around the rider.
+            BoxCollider2D reach = go.AddComponent<BoxCollider2D>();
+            reach.isTrigger = true;
+            reach.size = new Vector2(6, 6);
+        }
         if (name == "Belt_Animation") go.AddComponent<Animator>();
         if (name == "PushGatyaParticle") go.AddComponent<MovingGameObject>();
         if (path.StartsWith("Prefab/Game/Building/")) go.AddComponent<BuildingDeleter>();
