@@ -13,6 +13,9 @@ public static class Scenes
 
     public static void Register(AppManager.MARKET market)
     {
+        // The project's gravity: a jump (13.6 up) rises 3.1 and lasts 0.9 s, so a double jump peaks
+        // under 6.8, inside the view (3.1 +- 4.7), and a bugster's hop ends within its 1 s cycle.
+        Physics2D.gravity = new Vector2(0, -30);
         Engine.Scenes["Init"] = () => Init(market);
         Engine.Scenes["Splash"] = () => Wire(Obj("SplashScene", typeof(SplashScene)));
         Engine.Scenes["Title"] = () =>

@@ -187,6 +187,25 @@ public class PlayTests : GameTest
         Assert.Equal(hurt + 1, Played(SeDataIndex.DAMEGE));
     }
 
+    // Job 4: a jump bugster hops inside the view until the rider comes down on it.
+    [Fact]
+    public void JumpBugsterHopsInViewAndIsStomped()
+    {
+        ToGameOwning();
+        GameObject jumper = Place("Enemy/BugsterV_jump", 8, -0.5f);
+        Host.Wait(0.2);
+        Host.Tap();
+        float top = 0;
+        for (int i = 0; i < 120 && jumper; i++)
+        {
+            top = Math.Max(top, jumper.transform.position.y + 0.5f);
+            Host.Wait(1 / 60.0);
+        }
+        Assert.InRange(top, 2.5f, Camera.main.transform.position.y + Camera.main.orthographicSize);
+        Assert.False(jumper);
+        Assert.Equal(1, RiderComboManager.hitCombo);
+    }
+
     // Job 4: a rocket bugster is announced by an EnemyAlert before it comes at the rider.
     [Fact]
     public void RocketBugsterComesAfterAlert()
@@ -213,7 +232,7 @@ public class PlayTests : GameTest
         ToGameOwning(203);
         Assert.Equal(Rider.WEAPON.HAMMER, Rider.unlockWeapon);
         Host.Tap();
-        Host.Wait(1.6);
+        Host.Wait(0.6);
         Assert.True(Rider.hammerBlow.activeSelf, "the hammer swings while falling");
         Assert.Equal("hammer", Rider.lv1.skeleton.Skin);
         GameObject enemy = Place("Enemy/BugsterV_wait", 0.6f, 0.6f);
