@@ -146,7 +146,11 @@ public static class Scenes
             go.AddComponent<Rigidbody2D>().gravityScale = 0;
             go.AddComponent<TitleWalker>();
         }
-        if (path.StartsWith("Prefab/Game/Course/")) Ground(go);
+        if (path.StartsWith("Prefab/Game/Course/"))
+        {
+            Ground(go);
+            Coins(go);
+        }
         if (path.StartsWith("Prefab/Game/Enemy/BugsterV_"))
         {
             go.tag = "Enemy";
@@ -191,6 +195,19 @@ public static class Scenes
         GameObject tile = Obj("tile", typeof(SpriteRenderer));
         tile.GetComponent<SpriteRenderer>().sprite = new Sprite();
         ground.GetComponent<TilingTextureForGround>().tilePrefab = tile;
+    }
+
+    /// <summary>A row of point coins, x 5 to 29: three on the running rider's way, three that a jump
+    /// reaches and three that a double jump reaches.</summary>
+    private static void Coins(GameObject course)
+    {
+        float[] heights = { 0.5f, 0.5f, 0.5f, 3, 3, 3, 5.5f, 5.5f, 5.5f };
+        for (int i = 0; i < heights.Length; i++)
+        {
+            GameObject coin = Prefab("Prefab/Game/Coin/PointCoin");
+            coin.transform.SetParent(course.transform, false);
+            coin.transform.localPosition = new Vector3(5 + 3 * i, heights[i]);
+        }
     }
 
     private static GameObject Obj(string name, params Type[] components)

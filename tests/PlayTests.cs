@@ -60,22 +60,17 @@ public class PlayTests : GameTest
         Assert.Equal("Game", Engine.SceneName);
     }
 
-    // Job 3: first-run jump tutorial, jump and double jump, landing resets, auto-charge, pause and resume.
+    // Job 3: from an empty save, the jump tutorial, jump and double jump, landing resets, pause and
+    // resume; running and jumping take point coins up to the first draw, whose card charges points.
     [Fact]
     public void RiderJumpsChargesPausesAndResumes()
     {
-        Saved(("ownItemSum105", 5));
         ToGame();
         Assert.Contains("[popup] TutorialPopUp", Host.Screen());
         Assert.False(GameManager.IsPlaying);
         Assert.Equal(1, PlayerPrefs.GetInt("tutorialJump"));
         CloseTutorials();
         Assert.True(GameManager.IsPlaying);
-
-        // 5 cards give 5 x (1 + 5 / 5) = 10 points a second.
-        ulong p = Points;
-        Host.Wait(2);
-        Assert.InRange(Points - p, 19ul, 21ul);
 
         Host.Tap();
         Host.Wait(0.3);
@@ -104,6 +99,23 @@ public class PlayTests : GameTest
         Host.Wait(0.5);
         Assert.True(GameManager.IsPlaying);
         Assert.True(Rider.transform.position.x > at.x + 3);
+
+        // No card yet: only point coins (10 points, 20 at level 2) give points; 700 buy the first draw.
+        Assert.Equal(0ul, PointManager.Instance.autoPoint);
+        int s = 0;
+        for (; s < 120 && Points < 700; s++) { Host.Tap(); Host.Wait(0.3); Host.Tap(); Host.Wait(0.7); }
+        Assert.InRange(s, 30, 90);
+        Assert.True(Played(SeDataIndex.POINT_SMALL) >= 35);
+        CloseTutorials();
+        Host.Click("GameUI_Playing.ClickGatyaBtn");
+        Host.Click("GatyaManager.ClickGatyaBtn");
+        Assert.Equal(1, ItemManager.SumAllCards());
+
+        // Its card charges 1 x (1 + 1 / 5) = 1.2, 1 point a second once the first tick has paid the run.
+        Host.Wait(1);
+        ulong p = Points;
+        Host.Wait(3);
+        Assert.InRange(Points - p, 2ul, 3ul);
     }
 
     // Job 3 rule: only landing (or a rider blocked 1.5 s) gives the jumps back, however long the run.
@@ -155,6 +167,8 @@ public class PlayTests : GameTest
     public void BugstersStompedFromAboveHurtFromTheSide()
     {
         ToGameOwning(101);
+        // Without the course's point coins only the stomps give points and combo.
+        foreach (PointCoin coin in UnityEngine.Object.FindObjectsOfType<PointCoin>()) UnityEngine.Object.Destroy(coin.gameObject);
         Host.Wait(0.3);
         EnemyDefault[] laid = CourseManager.Instance.GetCurrentCourse().gameObject.GetComponentsInChildren<EnemyDefault>();
         Assert.NotEmpty(laid);
