@@ -13,6 +13,9 @@ public static class Scenes
 
     public static void Register(AppManager.MARKET market)
     {
+        // The project's gravity: a jump (13.6 up) rises 3.1 and lasts 0.9 s, so a double jump peaks
+        // under 6.8, inside the view (3.1 +- 4.7), and a bugster's hop ends within its 1 s cycle.
+        Physics2D.gravity = new Vector2(0, -30);
         Engine.Scenes["Init"] = () => Init(market);
         Engine.Scenes["Splash"] = () => Wire(Obj("SplashScene", typeof(SplashScene)));
         Engine.Scenes["Title"] = () =>
@@ -99,6 +102,8 @@ public static class Scenes
     {
         GameObject weapon = Child(rider, name, typeof(BoxCollider2D), typeof(WeaponArea));
         weapon.GetComponent<BoxCollider2D>().isTrigger = true;
+        // Off until Rider.SetAnimation switches it on for its move.
+        weapon.SetActive(false);
         return weapon;
     }
 
@@ -141,7 +146,11 @@ public static class Scenes
             go.AddComponent<Rigidbody2D>().gravityScale = 0;
             go.AddComponent<TitleWalker>();
         }
-        if (path.StartsWith("Prefab/Game/Course/")) Ground(go);
+        if (path.StartsWith("Prefab/Game/Course/"))
+        {
+            Ground(go);
+            Coins(go);
+        }
         if (path.StartsWith("Prefab/Game/Enemy/BugsterV_"))
         {
             go.tag = "Enemy";
@@ -158,7 +167,13 @@ public static class Scenes
         if (path.StartsWith("Prefab/Game/Companion/") && go.GetComponent<Companion>() != null)
             go.AddComponent<BoxCollider2D>().isTrigger = true;
         if (name == "SnipeShot") go.AddComponent<BoxCollider2D>();
-        if (name == "MagnetArea") go.AddComponent<BoxCollider2D>().isTrigger = true;
+        if (name == "MagnetArea")
+        {
+            // A magnet's reach: 3 units each way around the rider.
+            BoxCollider2D reach = go.AddComponent<BoxCollider2D>();
+            reach.isTrigger = true;
+            reach.size = new Vector2(6, 6);
+        }
         if (name == "Belt_Animation") go.AddComponent<Animator>();
         if (name == "PushGatyaParticle") go.AddComponent<MovingGameObject>();
         if (path.StartsWith("Prefab/Game/Building/")) go.AddComponent<BuildingDeleter>();
@@ -180,6 +195,19 @@ public static class Scenes
         GameObject tile = Obj("tile", typeof(SpriteRenderer));
         tile.GetComponent<SpriteRenderer>().sprite = new Sprite();
         ground.GetComponent<TilingTextureForGround>().tilePrefab = tile;
+    }
+
+    /// <summary>A row of point coins, x 5 to 29: three on the running rider's way, three that a jump
+    /// reaches and three that a double jump reaches.</summary>
+    private static void Coins(GameObject course)
+    {
+        float[] heights = { 0.5f, 0.5f, 0.5f, 3, 3, 3, 5.5f, 5.5f, 5.5f };
+        for (int i = 0; i < heights.Length; i++)
+        {
+            GameObject coin = Prefab("Prefab/Game/Coin/PointCoin");
+            coin.transform.SetParent(course.transform, false);
+            coin.transform.localPosition = new Vector3(5 + 3 * i, heights[i]);
+        }
     }
 
     private static GameObject Obj(string name, params Type[] components)

@@ -62,22 +62,17 @@ public class PlayTests : GameTest
         Assert.Equal("Game", Engine.SceneName);
     }
 
-    // Job 3: first-run jump tutorial, jump and double jump, landing resets, auto-charge, pause and resume.
+    // Job 3: from an empty save, the jump tutorial, jump and double jump, landing resets, pause and
+    // resume; running and jumping take point coins up to the first draw, whose card charges points.
     [Fact]
     public void RiderJumpsChargesPausesAndResumes()
     {
-        Saved(("ownItemSum105", 5));
         ToGame();
         Assert.Contains("[popup] TutorialPopUp", Host.Screen());
         Assert.False(GameManager.IsPlaying);
         Assert.Equal(1, PlayerPrefs.GetInt("tutorialJump"));
         CloseTutorials();
         Assert.True(GameManager.IsPlaying);
-
-        // 5 cards give 5 x (1 + 5 / 5) = 10 points a second.
-        ulong p = Points;
-        Host.Wait(2);
-        Assert.InRange(Points - p, 19ul, 21ul);
 
         Host.Tap();
         Host.Wait(0.3);
@@ -106,6 +101,23 @@ public class PlayTests : GameTest
         Host.Wait(0.5);
         Assert.True(GameManager.IsPlaying);
         Assert.True(Rider.transform.position.x > at.x + 3);
+
+        // No card yet: only point coins (10 points, 20 at level 2) give points; 700 buy the first draw.
+        Assert.Equal(0ul, PointManager.Instance.autoPoint);
+        int s = 0;
+        for (; s < 120 && Points < 700; s++) { Host.Tap(); Host.Wait(0.3); Host.Tap(); Host.Wait(0.7); }
+        Assert.InRange(s, 30, 90);
+        Assert.True(Played(SeDataIndex.POINT_SMALL) >= 35);
+        CloseTutorials();
+        Host.Click("GameUI_Playing.ClickGatyaBtn");
+        Host.Click("GatyaManager.ClickGatyaBtn");
+        Assert.Equal(1, ItemManager.SumAllCards());
+
+        // Its card charges 1 x (1 + 1 / 5) = 1.2, 1 point a second once the first tick has paid the run.
+        Host.Wait(1);
+        ulong p = Points;
+        Host.Wait(3);
+        Assert.InRange(Points - p, 2ul, 3ul);
     }
 
     // Job 3 rule: only landing (or a rider blocked 1.5 s) gives the jumps back, however long the run.
@@ -157,6 +169,8 @@ public class PlayTests : GameTest
     public void BugstersStompedFromAboveHurtFromTheSide()
     {
         ToGameOwning(101);
+        // Without the course's point coins only the stomps give points and combo.
+        foreach (PointCoin coin in UnityEngine.Object.FindObjectsOfType<PointCoin>()) UnityEngine.Object.Destroy(coin.gameObject);
         Host.Wait(0.3);
         EnemyDefault[] laid = CourseManager.Instance.GetCurrentCourse().gameObject.GetComponentsInChildren<EnemyDefault>();
         Assert.NotEmpty(laid);
@@ -189,6 +203,25 @@ public class PlayTests : GameTest
         Assert.Equal(hurt + 1, Played(SeDataIndex.DAMEGE));
     }
 
+    // Job 4: a jump bugster hops inside the view until the rider comes down on it.
+    [Fact]
+    public void JumpBugsterHopsInViewAndIsStomped()
+    {
+        ToGameOwning();
+        GameObject jumper = Place("Enemy/BugsterV_jump", 8, -0.5f);
+        Host.Wait(0.2);
+        Host.Tap();
+        float top = 0;
+        for (int i = 0; i < 120 && jumper; i++)
+        {
+            top = Math.Max(top, jumper.transform.position.y + 0.5f);
+            Host.Wait(1 / 60.0);
+        }
+        Assert.InRange(top, 2.5f, Camera.main.transform.position.y + Camera.main.orthographicSize);
+        Assert.False(jumper);
+        Assert.Equal(1, RiderComboManager.hitCombo);
+    }
+
     // Job 4: a rocket bugster is announced by an EnemyAlert before it comes at the rider.
     [Fact]
     public void RocketBugsterComesAfterAlert()
@@ -215,7 +248,7 @@ public class PlayTests : GameTest
         ToGameOwning(203);
         Assert.Equal(Rider.WEAPON.HAMMER, Rider.unlockWeapon);
         Host.Tap();
-        Host.Wait(1.6);
+        Host.Wait(0.6);
         Assert.True(Rider.hammerBlow.activeSelf, "the hammer swings while falling");
         Assert.Equal("hammer", Rider.lv1.skeleton.Skin);
         GameObject enemy = Place("Enemy/BugsterV_wait", 0.6f, 0.6f);
