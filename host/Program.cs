@@ -34,6 +34,8 @@ public static class Host
         Start(market, data);
         string line;
         while ((line = Console.ReadLine()) != null) Run(line);
+        // The player leaves: the app goes to the background, as on a device, before it ends.
+        Engine.ApplicationPause(true);
         Engine.Quit();
         return 0;
     }
