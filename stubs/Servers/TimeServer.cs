@@ -36,7 +36,7 @@ namespace UnityEngine
                     // The request (line and headers, up to the blank line) is read and not needed.
                     var reader = new StreamReader(stream, Encoding.ASCII);
                     while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                    long micros = (Engine.DeviceNow.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).Ticks / 10;
+                    long micros = (Engine.DeviceNow.ToUniversalTime() - DateTime.UnixEpoch).Ticks / 10;
                     string page = "<timestamp time=\"" + micros + "\" delay=\"0\"/>";
                     byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/html\r\nContent-Length: "
                         + page.Length + "\r\nConnection: close\r\n\r\n" + page);
