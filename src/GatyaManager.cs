@@ -526,6 +526,13 @@ public class GatyaManager : UIDefaultSceneManager {
 
         SoundManager.ClickBtn();
 
+        //走っているベルト演出を止めて、演出の後片付けをしてから結果を表示する
+        StopCoroutine("UpdateGatyaResult");
+        Destroy(belt);
+        belt = null;
+        isCardBtnBlock = false;
+        isSkip = false;
+
         OpenGatyaResult();
     }
 

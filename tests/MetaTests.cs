@@ -109,13 +109,15 @@ public class MetaTests : GameTest
         Assert.NotNull(Find<ItemCard>());
         Assert.False(gatya.skipBtn.activeSelf);
         Assert.False(gatya.dailyGatyaBtn.activeSelf);
-        Host.Wait(1);
-        while (Host.Click("ItemPopUp.ClickClose") || Host.Click("TutorialPopUp.ClickClose")) { }
 
+        // A draw right after the skip gets its own belt show and result.
         Assert.Equal(20, DataManager.GetCredit());
         Host.Click("GatyaManager.ClickGatyaByCreditBtn");
         Assert.Equal(5, DataManager.GetCredit());
         Assert.Equal(3, ItemManager.SumAllCards());
+        Host.Wait(4);
+        Assert.False(gatya.skipBtn.activeSelf);
+        Assert.NotNull(Find<ItemCard>());
     }
 
     // Job 10: the draw that completes the set brings the last tutorial, the ending popup and the title.

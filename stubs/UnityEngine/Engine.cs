@@ -371,14 +371,21 @@ namespace UnityEngine
             public object wait;
             public float until;
             public Action invoke;
+            public string name;
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name = null)
         {
-            var r = new Routine { owner = owner, it = routine };
+            var r = new Routine { owner = owner, it = routine, name = name };
             routines.Add(r);
             Advance(r);
             return new Coroutine();
+        }
+
+        /// <summary>Stops the owner's coroutines started by that method name.</summary>
+        internal static void StopCoroutine(MonoBehaviour owner, string name)
+        {
+            routines.RemoveAll(r => r.owner == owner && r.name == name);
         }
 
         internal static void Invoke(MonoBehaviour owner, string name, float time)

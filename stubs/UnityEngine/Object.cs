@@ -171,8 +171,9 @@ namespace UnityEngine
         {
             MethodInfo m = Engine.FindMessage(GetType(), methodName);
             object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-            return StartCoroutine((IEnumerator)m.Invoke(this, args));
+            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
         }
+        public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
     }
 
