@@ -27,7 +27,7 @@ public class GameUIManager : MonoBehaviour {
 		else if(GameManager.Instance.sequence == GameManager.SEQUENCE.PAUSE) {
 		
 			playingUI.SetActive(false);
-			pauseUI.SetActive(false);
+			pauseUI.SetActive(true);
 			
 		}
 	}

@@ -94,6 +94,7 @@ public class PlayTests : GameTest
 
         Host.Click("GameUIManager.ClickPause");
         Assert.False(GameManager.IsPlaying);
+        Assert.NotNull(Find<GameUI_Pause>());
         Vector3 at = Rider.transform.position;
         Host.Wait(0.5);
         Assert.Equal(at, Rider.transform.position);
