@@ -95,7 +95,7 @@ public class ItemManager : MonoBehaviour {
 
     /// <summary>保有カード数＋１する</summary>
     public static void AddOwnCard(int id) {
-        var sum = SumOwnCard(id);
+        var sum = SumOwnCardFromPP(id);
         PlayerPrefs.SetInt(PP_OWN_ITEM_SUM + id.ToString(), ++sum);
     }
     /// <summary>保有している通常カードの枚数</summary>

@@ -320,8 +320,8 @@ public class Rider : SingletonMonoBehaviour<Rider>
         isItemEffected = false;
 
         isShakarikiSports = false;
-        IsInvincible = false;
-        invincibleCount = 0;
+        invincibleCount--;
+        IsInvincible = invincibleCount > 0;
         isPointBoost = false;
 
         // ライダーのアニメーションを変更

@@ -318,6 +318,21 @@ public class PlayTests : GameTest
         float x = Rider.transform.position.x;
         Host.Wait(1);
         Assert.InRange(Rider.transform.position.x - x, 9.5f, 11f);
+
+        // An invincibility coin taken late in the bicycle (15 s) lasts its own 10 s, then ends.
+        Host.Wait(9);
+        take("MutekiCoin");
+        Host.Wait(6);
+        Assert.False(Rider.isShakarikiSports);
+        int hurt = Played(SeDataIndex.DAMEGE);
+        enemy = Place("Enemy/BugsterV_wait", 1.5f, -0.5f);
+        Host.Wait(0.3);
+        Assert.False(enemy);
+        Assert.Equal(hurt, Played(SeDataIndex.DAMEGE));
+        Host.Wait(4);
+        Place("Enemy/BugsterV_wait", 1.5f, -0.5f);
+        Host.Wait(0.3);
+        Assert.Equal(hurt + 1, Played(SeDataIndex.DAMEGE));
     }
 
     // Job 6: Snipe shoots, Poppy scatters large point coins, Brave strikes, each running beside the rider.
