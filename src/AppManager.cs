@@ -171,6 +171,9 @@ public class AppManager : SingletonMonoBehaviour<AppManager> {
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.ADF_MOVIE_MISS:
 			// 動画が再生できないときの処理
 			Debug.Log("miss play movie");
+			//再生前に開いた停止ポップアップを閉じ、再生中フラグを戻す
+			PopUpManager.DeleteTempGameStopPopUp();
+			isPlayingMovie = false;
 			//向きが変わるリスクがある
 			CorrectOrientation();
 			break;

@@ -63,6 +63,11 @@ public class DateTimeNist
 					Debug.Log( "errres.ResponseUri:" + errres.Message );
 				}
             }
+            catch(FormatException)
+            {
+            	//時刻の入っていない応答が返った時
+				Debug.Log("時間の形式エラー");
+            }
             
             PopUpManager.DeleteNetConnectPopUp();
 			Debug.Log("時間取得終了");
