@@ -42,9 +42,9 @@ public class DateTimeNist
 					StreamReader sr = new StreamReader(HttpWResp.GetResponseStream());
 					string result = sr.ReadToEnd();
 					string timeString = Regex.Match(result, @"(?<=\btime="")[^""]*").Value;
-					double calc1 = Convert.ToInt64(timeString) / 1000.0;
+					double milliseconds = Convert.ToInt64(timeString) / 1000.0;
 
-					dateTime = new DateTime(1970, 1, 1).AddMilliseconds(calc1).ToLocalTime();
+					dateTime = new DateTime(1970, 1, 1).AddMilliseconds(milliseconds).ToLocalTime();
                     Debug.Log( "時間取得成功" );
                     
                 }

@@ -193,8 +193,8 @@ public class GatyaManager : UIDefaultSceneManager {
             string param = PP_POINT_CARD_NORMAL;
             if (gotGatyaCardId >= 300) param = PP_POINT_CARD_SUPER;
             else if (gotGatyaCardId >= 200) param = PP_POINT_CARD_RARE;
-            int salectParam = PlayerPrefs.GetInt(param, 0) + 1;
-            PlayerPrefs.SetInt(param, salectParam);
+            int cardCount = PlayerPrefs.GetInt(param, 0) + 1;
+            PlayerPrefs.SetInt(param, cardCount);
 
             //ガチャの表示更新
             UpdateButtonUI();
@@ -637,12 +637,12 @@ public class GatyaManager : UIDefaultSceneManager {
     {
         //ガチャを回した数を取得して、コスト比率を掛ける
         int count = PlayerPrefs.GetInt(PP_GATYA_COUNT, 0);
-        float readpayPer = count * COST_RATIO;
+        float costRatio = count * COST_RATIO;
 
         //上限で丸める
-        if (readpayPer > MAX_COST_BY_HOUR) readpayPer = MAX_COST_BY_HOUR;
+        if (costRatio > MAX_COST_BY_HOUR) costRatio = MAX_COST_BY_HOUR;
 
-        return readpayPer;
+        return costRatio;
     }
 
 
@@ -683,7 +683,7 @@ public class GatyaManager : UIDefaultSceneManager {
     private static void OpenAllVariaty()
     {
         //全部のバリュートカードをカ入したら、ダブル・ガチャ・ポップアップ表示
-        if (ItemManager.CheckOwnAllVarietyCards() && !TutorialManager.InOwnedAllCards)
+        if (ItemManager.CheckOwnAllVarietyCards() && !TutorialManager.IsOwnedAllCards)
         {
             //全バリエーションのカードを所持したときのチュートリアル
             TutorialManager.OwnedAllCardsTutorial();

@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class GoogleAnalyticsManager
 {
-	private static GoogleAnalyticsV4 g;
+	private static GoogleAnalyticsV4 analytics;
 	private static string sceneURL;
 	
-	public static void SetAnalytics( GoogleAnalyticsV4 goo)
+	public static void SetAnalytics( GoogleAnalyticsV4 googleAnalytics)
 	{
-		g = goo;
+		analytics = googleAnalytics;
 	}
 	
 	public static void LogScene( string _sceneURL )
@@ -16,20 +16,20 @@ public class GoogleAnalyticsManager
 		
 		Debug.Log("Log:/" + sceneURL);
 		
-		g.LogScreen("/" + sceneURL);
+		analytics.LogScreen("/" + sceneURL);
 		
 	}
 	
 	public static void LogPopUp( string popUpURL )
 	{
 		Debug.Log("Log:/" + sceneURL + "/" + popUpURL);
-		g.LogScreen("/" + sceneURL + "/" + popUpURL);
+		analytics.LogScreen("/" + sceneURL + "/" + popUpURL);
 	}
     
     public static void LogWebPage( string url )
     {
         Debug.Log("Web:" + url);
-        g.LogScreen(url);
+        analytics.LogScreen(url);
     }
 	
 	//ガチャ
@@ -79,6 +79,6 @@ public class GoogleAnalyticsManager
 	public static void LogEvent( string category, string action, string label = "", long value = 0 )
 	{
 		Debug.Log(category + "/" + action + "/" + label + "/" + value);
-		g.LogEvent( category, action, label, value);
+		analytics.LogEvent( category, action, label, value);
 	}
 }

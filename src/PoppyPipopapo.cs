@@ -40,10 +40,10 @@ public class PoppyPipopapo : Companion {
 	}
 
 	private void CreateItems() {
-		GameObject gOb = Instantiate (Resources.Load ("Prefab/Game/Companion/PoppyActionPar")) as GameObject;
-		gOb.transform.SetParent (this.gameObject.transform);
-		gOb.transform.localScale = new Vector3(1, 1, 1);
-		gOb.transform.localPosition = new Vector3(0, 0.28f, 0);
+		GameObject actionParticle = Instantiate (Resources.Load ("Prefab/Game/Companion/PoppyActionPar")) as GameObject;
+		actionParticle.transform.SetParent (this.gameObject.transform);
+		actionParticle.transform.localScale = new Vector3(1, 1, 1);
+		actionParticle.transform.localPosition = new Vector3(0, 0.28f, 0);
 
 		float riderPosX = SingletonMonoBehaviour<Rider>.Instance.transform.localPosition.x;
 
@@ -56,7 +56,7 @@ public class PoppyPipopapo : Companion {
 			item.transform.localPosition = pos;
 			item.transform.SetParent (SingletonMonoBehaviour<CourseManager>.Instance.GetCurrentCourse());
 
-			GameObject itemAction = Instantiate (gOb) as GameObject;
+			GameObject itemAction = Instantiate (actionParticle) as GameObject;
 			itemAction.transform.localScale = new Vector3(1, 1, 1);
 			itemAction.transform.localPosition = pos;
 			itemAction.transform.SetParent (SingletonMonoBehaviour<CourseManager>.Instance.GetCurrentCourse());

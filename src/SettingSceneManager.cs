@@ -72,20 +72,20 @@ public class SettingSceneManager:UIDefaultSceneManager
 		return (PlayerPrefs.GetInt(PP_ENABLED_NOTIFICATION,1)==1)?true:false;
 	}
 
-	private Sprite GetToggleSprite(bool bo){
-		return bo?toggleOn:toggleOff;
+	private Sprite GetToggleSprite(bool isOn){
+		return isOn?toggleOn:toggleOff;
 	}
 
-	public static void SetBgmEnabled(bool bo){
-		PlayerPrefs.SetInt(PP_ENABLED_BGM,bo?1:0);
+	public static void SetBgmEnabled(bool isEnabled){
+		PlayerPrefs.SetInt(PP_ENABLED_BGM,isEnabled?1:0);
 	}
 
-	public static void SetSeEnabled(bool bo){
-		PlayerPrefs.SetInt(PP_ENABLED_SE,bo?1:0);
+	public static void SetSeEnabled(bool isEnabled){
+		PlayerPrefs.SetInt(PP_ENABLED_SE,isEnabled?1:0);
 	}
 
-	public static void SetNotificationEnabled(bool bo){
-		PlayerPrefs.SetInt(PP_ENABLED_NOTIFICATION,bo?1:0);
+	public static void SetNotificationEnabled(bool isEnabled){
+		PlayerPrefs.SetInt(PP_ENABLED_NOTIFICATION,isEnabled?1:0);
 	}
 
 	public void toggleNotification(){
@@ -159,12 +159,12 @@ public class SettingSceneManager:UIDefaultSceneManager
 
 	public IEnumerator Share(string message){
 
-		string pass=Application.persistentDataPath+"/sns.png";
+		string path=Application.persistentDataPath+"/sns.png";
 		yield return new WaitForEndOfFrame();
 		SocialConnector.SocialConnector.Share(
 			message,
 			"http://share.example/bridge.html",
-			pass
+			path
 			);
 		GoogleAnalyticsManager.LogShareEvent();
 		yield break;

@@ -33,7 +33,7 @@ public class TutorialManager {
 	public static bool IsGatya;
 	public static bool IsPlayedGatya;
 	public static bool IsNotification;
-	public static bool InOwnedAllCards;
+	public static bool IsOwnedAllCards;
 	public static bool IsOwnedShakarikiSports;
 	public static bool IsFirstGetCreditCoin;
 	public static bool IsOwnedPoppy;
@@ -45,7 +45,7 @@ public class TutorialManager {
 		IsGatya = IntToBool(PlayerPrefs.GetInt(PP_TUTORIAL_GATYA,0));
 		IsPlayedGatya = IntToBool(PlayerPrefs.GetInt(PP_TUTORIAL_PLAYED_GATYA,0));
 		IsNotification= IntToBool(PlayerPrefs.GetInt(PP_NOTIFICATION,0));
-		InOwnedAllCards = IntToBool(PlayerPrefs.GetInt(PP_OWNED_ALL_CARDS,0));
+		IsOwnedAllCards = IntToBool(PlayerPrefs.GetInt(PP_OWNED_ALL_CARDS,0));
 		IsOwnedShakarikiSports = IntToBool(PlayerPrefs.GetInt(PP_OWNED_SHAKARIKI,0));
 		IsFirstGetCreditCoin = IntToBool(PlayerPrefs.GetInt(PP_FIRST_GET_CREDIT_COIN,0));
 		IsOwnedPoppy = IntToBool(PlayerPrefs.GetInt(PP_OWNED_POPPY,0));
@@ -141,11 +141,11 @@ public class TutorialManager {
     /// ends in 10.
     /// </summary>
     public static void CheckIncreaseBugsterTutorial() {
-		int bugs = ItemManager.SumOwnCard (101);
-		int radBugs = ItemManager.SumOwnCard (102);
-		int spider = ItemManager.SumOwnCard (103);
-		int bipedRobot = ItemManager.SumOwnCard (201);
-		int total = bugs + radBugs + spider + bipedRobot;
+		int waitBugsters = ItemManager.SumOwnCard (101);
+		int runBugsters = ItemManager.SumOwnCard (102);
+		int jumpBugsters = ItemManager.SumOwnCard (103);
+		int eliteBugsters = ItemManager.SumOwnCard (201);
+		int total = waitBugsters + runBugsters + jumpBugsters + eliteBugsters;
 
 		bool increaseBugsters = false;
 		int count = 0;
@@ -209,7 +209,7 @@ public class TutorialManager {
     }
 
     public static void EndOwnedAllCards() {
-        InOwnedAllCards = true;
+        IsOwnedAllCards = true;
         PlayerPrefs.SetInt(PP_OWNED_ALL_CARDS, 1);
     }
 

@@ -25,7 +25,7 @@ public class TutorialPopUp : DefaultPopUp
     *  1に割り当て -> 通知許可ダイアログ表示
     *  2に割り当て -> ゲームオーバー表示
     */
-    int isSpecialMethod = 0;
+    int specialMethod = 0;
 
 
     //始め
@@ -50,7 +50,7 @@ public class TutorialPopUp : DefaultPopUp
     //プレハブの最後の表示文まで表示された後のメソッドを指定
     public void SetSpecialMethod(int i)
     {
-        isSpecialMethod = i;
+        specialMethod = i;
     }
 
 
@@ -67,12 +67,12 @@ public class TutorialPopUp : DefaultPopUp
             base.ClickClose();
 
             //通知許可ダイアログ表示
-            if(isSpecialMethod == 1)
+            if(specialMethod == 1)
             {
                 NotificationManager.RegistNotificationsForiOS();                
             }
             //ゲームオーバーを表示
-            else if (isSpecialMethod == 2)
+            else if (specialMethod == 2)
             {
                 PopUpManager.EndPopUp();
             }
