@@ -151,7 +151,7 @@ public class CourseManager : SingletonMonoBehaviour<CourseManager> {
 		else if(AppManager.Instance.market != AppManager.MARKET.OPEN_MARKET) {
 			isSuccess = true;
 		}
-		if(isSuccess &&  180 <= PointManager.passSecondsCreateCreditCoin) {
+		if(isSuccess && PointManager.DURATION_CREATE_CREDIT_COIN <= PointManager.passSecondsCreateCreditCoin) {
 			PointManager.passSecondsCreateCreditCoin = 0;
 			GameObject objCreditCoin = (GameObject)Instantiate(Resources.Load("Prefab/Game/Coin/CreditCoin"));
 			objCreditCoin.transform.SetParent(nextCourse.transform);

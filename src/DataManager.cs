@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 public class DataManager {
-	private const int NANO = 10000000; // ticks per second
 	private const string PP_SERVER_TIME = "serverTime";
 	private const string PP_CREDIT = "credit";
 	public static bool isLocalTimeCorrect;
@@ -98,7 +97,7 @@ public class DataManager {
 		long pastTime = time;
 		double distance = currentTime - pastTime;
 		//秒単位でわりtyと返す
-		return (distance) / (NANO);
+		return distance / TimeSpan.TicksPerSecond;
 	}
 	
 	public static void Save()

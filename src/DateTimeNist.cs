@@ -44,7 +44,7 @@ public class DateTimeNist
 					string timeString = Regex.Match(result, @"(?<=\btime="")[^""]*").Value;
 					double milliseconds = Convert.ToInt64(timeString) / 1000.0;
 
-					dateTime = new DateTime(1970, 1, 1).AddMilliseconds(milliseconds).ToLocalTime();
+					dateTime = DateTime.UnixEpoch.AddMilliseconds(milliseconds).ToLocalTime();
                     Debug.Log( "時間取得成功" );
                     
                 }

@@ -23,7 +23,7 @@ public class PointFormatter{
 			pt /= M;
 			return pt.ToString ("N0") + "M";
 		}
-		if (pt < T * K * 1000) {
+		if (pt < T * M) {
 			pt /= B;
 			return pt.ToString ("N0") + "B";
 		}
@@ -42,7 +42,7 @@ public class PointFormatter{
 			pt /= M;
 			return pt.ToString ("N0");
 		}
-		if (pt < T * K * 1000) {
+		if (pt < T * M) {
 			pt /= B;
 			return pt.ToString ("N0");
 		}
@@ -61,7 +61,7 @@ public class PointFormatter{
 			pt /= M;
 			return "M";
 		}
-		if (pt < T * K * 1000) {
+		if (pt < T * M) {
 			pt /= B;
 			return "B";
 		}
@@ -77,21 +77,21 @@ public class PointFormatter{
 	public static string N2(ulong pt)
 	{
 		if(pt < 1000) return pt.ToString();
-		if (pt < 10000) return ((float)pt / 1000f).ToString ("#.00") + "K";
-		if (pt < 100000) return ((float)pt /1000f ).ToString ("##.0") + "K";
+		if (pt < 10000) return ((float)pt / K).ToString ("#.00") + "K";
+		if (pt < 100000) return ((float)pt /K ).ToString ("##.0") + "K";
 		if (pt < 1000000) {
-			pt /= (int)1e3;
+			pt /= K;
 			return pt.ToString() + "K";
 		}
-		if (pt < 10000000) return ((float)pt / (int)1e6).ToString ("#.00") + "M";
-		if (pt < 100000000) return ((float)pt /(int)1e6 ).ToString ("##.0") + "M";
+		if (pt < 10000000) return ((float)pt / M).ToString ("#.00") + "M";
+		if (pt < 100000000) return ((float)pt /M ).ToString ("##.0") + "M";
 		if (pt < 1000000000) {
-			pt /=(int)1e6;
+			pt /=M;
 			return pt.ToString() + "M";
 		}
-		if (pt < 10000000000) return ((float)pt / (int)1e9).ToString ("#.00") + "B";
-		if (pt < 100000000000) return ((float)pt /(int)1e9 ).ToString ("##.0") + "B";
-		pt /= (int)1e9;
+		if (pt < 10000000000) return ((float)pt / B).ToString ("#.00") + "B";
+		if (pt < 100000000000) return ((float)pt /B ).ToString ("##.0") + "B";
+		pt /= B;
 		return pt.ToString() + "B";
 	}
 }

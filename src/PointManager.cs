@@ -251,7 +251,7 @@ public class PointManager : SingletonMonoBehaviour<PointManager> {
 
     /// <summary>クレジット購入ポップアップを表示する</summary>
     public void ClickBuyCreditBtn() {
-        if (SingletonMonoBehaviour<AppManager>.Instance.market == default(AppManager.MARKET)) {
+        if (SingletonMonoBehaviour<AppManager>.Instance.market == AppManager.MARKET.SMART_PASS) {
             return;
         }
         SoundManager.ClickBtn();

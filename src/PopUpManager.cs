@@ -27,7 +27,7 @@ public class PopUpManager : MonoBehaviour {
         }
         string fileName = "WakeUpPopUp";
         bool isNone = true;
-        if (SingletonMonoBehaviour<AppManager>.Instance.market == default(AppManager.MARKET)) {
+        if (SingletonMonoBehaviour<AppManager>.Instance.market == AppManager.MARKET.SMART_PASS) {
             fileName = fileName + "_NoAd";
             isNone = false;
         }

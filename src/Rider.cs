@@ -589,9 +589,9 @@ public class RiderComboManager
 
         switch (level)
         {
-            case 1:
+            case RIDER_LEVEL_START:
                 return (ulong)val;
-            case 2:
+            case RIDER_LEVEL_MAX:
                 return (ulong)(val * 2);
             default:
                 return (ulong)val;
@@ -660,7 +660,7 @@ public class RiderComboManager
         combo -= value;
         if (combo < 0)
         {
-            if (level == 1)
+            if (level == RIDER_LEVEL_START)
             {
                 combo = 0;
             }

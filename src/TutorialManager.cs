@@ -52,12 +52,11 @@ public class TutorialManager {
 	}
 
 	public static void FirstJumpTutorial() {
-        // The 700 lives only in the dialogue text and is not read from any point setting.
         PopUpManager.TutorialPopUp (new string[] {
 			"エグゼイド、大変！\n私たち、変なゲームに吸い込まれちゃった！",
 			"「チャリ走」っていうゲームなのかな？\nクリアするにはベルトに封印されてる全てのカードが必要みたい！",
 			"画面タップでジャンプ！\n空中でさらにタップすると2段ジャンプできるよ！",
-			"カードを引くには" + 700 + "ポイント必要みたいね！",
+			"カードを引くには" + GatyaManager.FIRST_GATYA_COST + "ポイント必要みたいね！",
 			"空に浮かんでるコインを集めよう！"
         },"1st_Jump", 0);
 		// Marked done right after TutorialPopUp returns, not when the player closes the popup.
@@ -125,7 +124,7 @@ public class TutorialManager {
 	public static void FirstGetCreditCoin() {
 		PopUpManager.TutorialPopUp(new string[] {
 			"あれ！？このコイン…\nゲーマーズコインだ！！",
-			"コインが" + 15 + "枚あれば\nポイントを使わなくてもカードが引けるよ！",
+			"コインが" + GatyaManager.CREDIT_GATYA_COST + "枚あれば\nポイントを使わなくてもカードが引けるよ！",
 			"しかも、ゲーマーズコインだと良いカードが出やすいみたい！",
 			"見つけたら\n絶対に取ろうね！！"
 		}, "FirstGetCreditCoin", 0);
