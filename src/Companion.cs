@@ -62,7 +62,7 @@ public class Companion  : MonoBehaviour {
 
 		if (sequence == SEQUENCE.START) {
 			// With a ride speed of 7.8 it runs at 9.3, gaining 1.5 units per second on the rider.
-			body.velocity = new Vector2 (ActionSetting.RideSpeedByLevel() + ADD_SPEED_BEFORE_PLAY, (body).velocity.y);
+			body.velocity = new Vector2 (ActionSetting.RideSpeedByLevel() + ADD_SPEED_BEFORE_PLAY, body.velocity.y);
 
 			if ((isPosFront && (rider.localPosition.x + FRONT_DISTANCE_FROM_EXAID <= transform.localPosition.x)) ||
 				(!isPosFront && (rider.localPosition.x - BACK_DISTANCE_FROM_EXAID <= transform.localPosition.x))) {
@@ -79,7 +79,7 @@ public class Companion  : MonoBehaviour {
 				transform.localPosition = new Vector3 (rider.localPosition.x - BACK_DISTANCE_FROM_EXAID, transform.localPosition.y, -2f);
 			}
 		} else {
-			body.velocity = new Vector2 (ActionSetting.RideSpeedByLevel() - ADD_SPEED_BEFORE_PLAY, (body).velocity.y);
+			body.velocity = new Vector2 (ActionSetting.RideSpeedByLevel() - ADD_SPEED_BEFORE_PLAY, body.velocity.y);
 
 			// With worldHalfWidth negative, this fires once the companion is that far behind the
 			// rider.

@@ -86,7 +86,7 @@ public class CourseManager : SingletonMonoBehaviour<CourseManager> {
 
 		this.courseNo++;
 		this.nextCourse = GetCourseRandom();
-		this.nextCourse.transform.localPosition = new Vector3(this.currentCourse.transform.localPosition.x + this.currentCourseSize, 0f, 0f);;
+		this.nextCourse.transform.localPosition = new Vector3(this.currentCourse.transform.localPosition.x + this.currentCourseSize, 0f, 0f);
 		this.nextCourse.name = "course:" + this.courseNo;
 		float courseSize = this.CalCourseSize(this.nextCourse);
 		this.SetBugsterV(this.nextCourse.transform, 0, courseSize);
@@ -113,7 +113,7 @@ public class CourseManager : SingletonMonoBehaviour<CourseManager> {
 			if(targetList.Count > 0) {
 				GameObject objItemCoin = (GameObject)Instantiate(Resources.Load("Prefab/Game/Coin/" + targetList[Random.Range(0, targetList.Count)]));
 				objItemCoin.transform.SetParent(nextCourse.transform);
-				objItemCoin.transform.localPosition = new Vector3(((float)courseSize / 4) * 3 * Random.value, 6f * Random.value);
+				objItemCoin.transform.localPosition = new Vector3((courseSize / 4) * 3 * Random.value, 6f * Random.value);
 			}
 		}
 		if(this.companionTimeElapsed >= CREATE_COMPANION_DURATION && Rider.Instance.isCompanion == false) {
@@ -132,14 +132,14 @@ public class CourseManager : SingletonMonoBehaviour<CourseManager> {
 			if(targetList.Count > 0) {
 				GameObject objItemCoin = (GameObject)Instantiate(Resources.Load("Prefab/Game/Coin/" + targetList[Random.Range(0, targetList.Count)]));
 				objItemCoin.transform.SetParent(nextCourse.transform);
-				objItemCoin.transform.localPosition = new Vector3(((float)courseSize / 4) * 3 * Random.value, 6f * Random.value);
+				objItemCoin.transform.localPosition = new Vector3((courseSize / 4) * 3 * Random.value, 6f * Random.value);
 			}
 		}
 		//ポイントコインの配置
 		if(ItemManager.SumOwnCard(106) > 0) {
 			GameObject objPointCoin = (GameObject)Instantiate(Resources.Load("Prefab/Game/Coin/LargePointCoin"));
 			objPointCoin.transform.SetParent(nextCourse.transform);
-			objPointCoin.transform.localPosition = new Vector3(((float)courseSize / 4) * 3 * Random.value, 6f * Random.value);
+			objPointCoin.transform.localPosition = new Vector3((courseSize / 4) * 3 * Random.value, 6f * Random.value);
 
 		}
 
@@ -155,7 +155,7 @@ public class CourseManager : SingletonMonoBehaviour<CourseManager> {
 			PointManager.passSecondsCreateCreditCoin = 0;
 			GameObject objCreditCoin = (GameObject)Instantiate(Resources.Load("Prefab/Game/Coin/CreditCoin"));
 			objCreditCoin.transform.SetParent(nextCourse.transform);
-			objCreditCoin.transform.localPosition = new Vector3(((float)courseSize / 4) * 3 * Random.value, 6f * Random.value);
+			objCreditCoin.transform.localPosition = new Vector3((courseSize / 4) * 3 * Random.value, 6f * Random.value);
 		}
 
 		//1個前のコースを消す 

@@ -94,8 +94,7 @@ public class DataManager {
 		//現在時刻で保存されていた時刻を引算
 		long currentTime = UnbiasedTime.Instance.Now().Ticks;
 		Debug.Log("open unbiased:" + UnbiasedTime.Instance.Now().ToString());
-		long pastTime = time;
-		double distance = currentTime - pastTime;
+		double distance = currentTime - time;
 		//秒単位でわりtyと返す
 		return distance / TimeSpan.TicksPerSecond;
 	}

@@ -24,7 +24,7 @@ public class EnemyDefault : MonoBehaviour {
 	/**ノーマルのバグスターはデストロイと同時にのみ経験値加算 **/
 	protected virtual void DestroyExperimence() {
 		RiderComboManager.AddCombo(10f);
-		PointManager.Instance.AddPointWithCombo((ulong)10);
+		PointManager.Instance.AddPointWithCombo(10);
 	}
 
 	/**エリートバグスター用に経験値加算メソッドを作った**/

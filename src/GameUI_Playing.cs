@@ -61,7 +61,7 @@ public class GameUI_Playing : MonoBehaviour {
 	//=====================================================
 	void Update () {
 		// ガチャ　ポイントが溜まり切ったらバッジアニメーションをスタートする
-		float multiple = (float)(SingletonMonoBehaviour<PointManager>.Instance.currentPoint) / (float)gatyaCost;
+		float multiple = (float)SingletonMonoBehaviour<PointManager>.Instance.currentPoint / gatyaCost;
 
         if (multiple > 1.0f)
         {

@@ -422,7 +422,7 @@ public class GatyaManager : UIDefaultSceneManager {
         float loop = 50;
         for (int i = 0; i < loop; ++i)
         {
-            float c = 1.0f - ((float)i / loop);
+            float c = 1.0f - (i / loop);
             render.color = new Color(1, 1, 1, c);
             if (isSkip)
                 break;

@@ -44,8 +44,7 @@ public class ItemManager : MonoBehaviour {
         int rand = UnityEngine.Random.Range(0, RATIO_NORMAL_CARD + RATIO_RARE_CARD + RATIO_SUPER_RARE_CARD);
 
         if (rand < RATIO_NORMAL_CARD) {
-            var id = NormalItemsId[UnityEngine.Random.Range(0, NormalItemsId.Length)];
-            return id;
+            return NormalItemsId[UnityEngine.Random.Range(0, NormalItemsId.Length)];
         } else if (rand < (RATIO_NORMAL_CARD + RATIO_RARE_CARD)) {
             var id = RareItemsId[UnityEngine.Random.Range(0, RareItemsId.Length)];
             if (id == 204 && SumOwnCard(203) == 0) {
@@ -63,8 +62,7 @@ public class ItemManager : MonoBehaviour {
         int rand = UnityEngine.Random.Range(0, RATIO_NORMAL_CREDIT + RATIO_RARE_CREDIT + RATIO_SUPER_CREDIT);
 
         if (rand < RATIO_NORMAL_CREDIT) {
-            var id = NormalItemsId[UnityEngine.Random.Range(0, NormalItemsId.Length)];
-            return id;
+            return NormalItemsId[UnityEngine.Random.Range(0, NormalItemsId.Length)];
         } else if (rand < (RATIO_NORMAL_CREDIT + RATIO_RARE_CREDIT)) {
             var id = RareItemsId[UnityEngine.Random.Range(0, RareItemsId.Length)];
             if (id == 204 && SumOwnCard(203) == 0) {
@@ -89,8 +87,7 @@ public class ItemManager : MonoBehaviour {
     }
     public static int SumOwnCardFromPP(int id) {
         var key = PP_OWN_ITEM_SUM + id.ToString();
-        var value = PlayerPrefs.GetInt(key, 0);
-        return value;
+        return PlayerPrefs.GetInt(key, 0);
     }
 
     /// <summary>保有カード数＋１する</summary>
@@ -125,13 +122,11 @@ public class ItemManager : MonoBehaviour {
 
     /// <summary>保有しているすべてのカードの枚数</summary>
     public static int SumAllCards() {
-        var sum = SumOwnNormalCards() + SumOwnRareCards() + SumOwnSuperRareCards();
-        return sum;
+        return SumOwnNormalCards() + SumOwnRareCards() + SumOwnSuperRareCards();
     }
     /// <summary>カードの種類数</summary>
     private static int SumVarietyCards() {
-        var sum = NormalItemsId.Length + RareItemsId.Length + SuperRareItemsId.Length;
-        return sum;
+        return NormalItemsId.Length + RareItemsId.Length + SuperRareItemsId.Length;
     }
     /// <summary>保有しているカードの種類数</summary>
     private static int SumOwnVarietyCards() {

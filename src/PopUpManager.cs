@@ -12,7 +12,7 @@ public class PopUpManager : MonoBehaviour {
         popObj.GetComponent<DefaultPopUp>().SetMessage(message);
     }
     public static void ItemInfoPopUp() {
-        GameObject popObj = PopUp("ItemInfoPopUp");
+        PopUp("ItemInfoPopUp");
     }
     public static void TutorialPopUp(string[] messages, string url,int i = 0) {
         GameObject popObj = PopUp("TutorialPopUp", url);
@@ -45,7 +45,7 @@ public class PopUpManager : MonoBehaviour {
         popObj.GetComponent<ItemPopUp>().SetCardById(cardId);
     }
     public static void CreditCoinPopUp() {
-        GameObject popObj = PopUp("CreditCoinPopUp");
+        PopUp("CreditCoinPopUp");
     }
     public static void TempGameStopPopUp() {
         DeleteTempGameStopPopUp();
@@ -58,10 +58,10 @@ public class PopUpManager : MonoBehaviour {
         }
     }
     public static void BuyItemPopUp() {
-        GameObject popObj = PopUp("BuyItemPopUp");
+        PopUp("BuyItemPopUp");
     }
     public static void EndPopUp() {
-        GameObject popObj = PopUp("EndPopUp");
+        PopUp("EndPopUp");
     }
     public static void NetConnectPopUp() {
         GameObject popObj = PopUp("NetConnectPopUp", "", false);
@@ -83,8 +83,7 @@ public class PopUpManager : MonoBehaviour {
         if (isGA) {
             GoogleAnalyticsManager.LogPopUp(fileName + "/" + analytics);
         }
-        System.Object systemObj = Instantiate(Resources.Load(POPUP_DIR + fileName));
-        return systemObj as GameObject;
+        return Instantiate(Resources.Load(POPUP_DIR + fileName)) as GameObject;
     }
 
     public static bool CheckStageHasPop() {

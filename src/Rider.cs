@@ -102,13 +102,13 @@ public class Rider : SingletonMonoBehaviour<Rider>
         SingletonMonoBehaviour<RiderFollower>.Instance.StartBeltAnimation();
         if (!isShakarikiSports)
         {
-            base.StartCoroutine("Invincible", 3.0f);
+            StartCoroutine("Invincible", 3.0f);
         }
     }
     public void LevelDown()
     {
         SetRiderByLevel();
-        base.StartCoroutine("DamegeInvincible", true);
+        StartCoroutine("DamegeInvincible", true);
     }
 
     public void ClearJumpCount()
@@ -211,7 +211,7 @@ public class Rider : SingletonMonoBehaviour<Rider>
             float height = col.gameObject.GetComponent<BoxCollider2D>().bounds.size.y;
 
             // 上から衝突した際には敵を倒す
-            bool isTop = (transform.localPosition.y - (0.6f) >= col.gameObject.transform.localPosition.y + (height / 2f));
+            bool isTop = (transform.localPosition.y - 0.6f >= col.gameObject.transform.localPosition.y + (height / 2f));
             if (isTop || IsInvincible)
             {
                 DestroyEnemy(col.gameObject);
@@ -231,7 +231,7 @@ public class Rider : SingletonMonoBehaviour<Rider>
             else
             {
                 // 横から衝突した際には(プレイヤーが)ダメージを受ける
-                base.StartCoroutine("DamegeInvincible", false);
+                StartCoroutine("DamegeInvincible", false);
                 RiderComboManager.ClearHitCombo();
                 col.gameObject.GetComponent<EnemyDefault>().Damage();
                 SoundManager.SeOut(SeDataIndex.DAMEGE);
@@ -581,7 +581,7 @@ public class RiderComboManager
 
     public static ulong CalValueByComboLevel(ulong value)
     {
-        float val = (float)value * (1f + ItemInformation.GetParamEffective(301));
+        float val = value * (1f + ItemInformation.GetParamEffective(301));
         float[] hitComboRatio = { 0f, 0.5f, 2f, 9f };
 
         // ヒットコンボによる加算

@@ -45,7 +45,7 @@ public class TitleManager : MonoBehaviour
 				isVugster=false;
 			}
 
-			GameObject newWalker=(GameObject)Instantiate(Resources.Load(walkerName));
+			Instantiate(Resources.Load(walkerName));
 		}
 	}
 
