@@ -3,8 +3,6 @@ using UnityEngine;
 using Area730.Notifications;
 
 public class NotificationManager {
-    public NotificationManager() {
-    }
     public static void init() {
         NotificationManager.cancelAllNotification();
     }

@@ -261,7 +261,8 @@ public class PointManager : SingletonMonoBehaviour<PointManager> {
     public void AddCoinSE(int i) {
         StartCoroutine("SoundCoinSE", i);
     }
-    private IEnumerator SoundCoinSE(int i) {int count = i * 10;
+    private IEnumerator SoundCoinSE(int i) {
+        int count = i * 10;
         int turnUpCoin;
         if (count == 0) {
             count = 1;

@@ -4,9 +4,6 @@ public class RiderSnipe : Companion {
 	public static float shotTimeElapsed = 0f;
 
 	private float snipeTimeElapsed = 0f;
-	// Use this for initialization
-	public RiderSnipe () : base(){
-	}
 
 	// Update is called once per frame
 	void Update () {

@@ -21,10 +21,10 @@ public class TilingTexture : MonoBehaviour
             // 子要素を作る
             var obj = (GameObject)Instantiate(tilePrefab);
             obj.name = "tile_" + i;
-            // ④地面のゲームオブジェクトの子要素にする。
+            // 地面のゲームオブジェクトの子要素にする。
             obj.transform.SetParent(this.gameObject.transform);
 
-            // ⑤ポジションを配置する。
+            // ポジションを配置する。
             obj.transform.localPosition = new Vector3(i,0.01f,0f);
 
         }

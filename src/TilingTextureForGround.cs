@@ -25,10 +25,10 @@ public class TilingTextureForGround : MonoBehaviour
             // 子要素を作る
             var obj = (GameObject)Instantiate(tilePrefab);
             obj.name = "tile_" + i;
-            // ④地面のゲームオブジェクトの子要素にする。
+            // 地面のゲームオブジェクトの子要素にする。
             obj.transform.SetParent(this.gameObject.transform);
 
-            // ⑤ポジションを配置する。
+            // ポジションを配置する。
             obj.transform.localPosition = new Vector3(i+0.5f, 0.01f, 0f);
             obj.transform.localScale = new Vector3(1.02f, 1.02f);
 
@@ -41,12 +41,12 @@ public class TilingTextureForGround : MonoBehaviour
             float width = box.size.x / count;
             for (var j = 0; j < count; j++)
             {
-                // ②　子要素を作る
+                // 子要素を作る
                 var obj = (GameObject)Instantiate(Resources.Load("Prefab/Game/CourseObject/GuardRail"));
-                // ④　地面のゲームオブジェクトの子要素にする。
+                // 地面のゲームオブジェクトの子要素にする。
                 obj.transform.SetParent(this.gameObject.transform);
 
-                // ⑤　ポジションを配置する。
+                // ポジションを配置する。
                 obj.transform.localPosition = new Vector3(j * width, 0, 6.0f);
                 obj.transform.localScale = new Vector3(1.2f, 1.0f);
 

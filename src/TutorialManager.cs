@@ -38,8 +38,6 @@ public class TutorialManager {
 	public static bool IsFirstGetCreditCoin;
 	public static bool IsOwnedPoppy;
 
-	public TutorialManager() {
-	}
 	public static void Init(){
 		IsJump = IntToBool(PlayerPrefs.GetInt(PP_TUTORIAL_JUMP,0));
 		IsGatya = IntToBool(PlayerPrefs.GetInt(PP_TUTORIAL_GATYA,0));
